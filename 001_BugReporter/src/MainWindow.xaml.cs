@@ -1,0 +1,72 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Windows;
+using System.Windows.Input;
+using Microsoft.Win32;
+using RestSharp;
+
+namespace BugReporter {
+	/// <summary>
+	/// Interaction logic for MainWindow.xaml
+	/// </summary>
+	public partial class MainWindow : Window {
+		public MainWindow() {
+			InitializeComponent();
+			Topmost = true;
+		}
+
+		void Close_Click(object sender, RoutedEventArgs e) {
+			Environment.Exit(0);
+		}
+
+		void Send_Click(object sender, RoutedEventArgs e) {
+			Environment.OSVersion.ToString();
+			int buildNumber = 0;
+			try {
+				RegistryKey key = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows NT\CurrentVersion");
+				string productName = key.GetValue("ProductName") as string;
+				if (productName == null)
+					Environment.OSVersion.ToString();
+				int lastBuildNumber;
+				buildNumber = int.TryParse(key.GetValue("CurrentBuildNumber") as string, out lastBuildNumber) ? lastBuildNumber : 0;
+			} catch { }
+
+			var platform = $@"
+            {{
+                ""osVersion"": ""{Environment.OSVersion}"",
+                ""buildNumber"": {buildNumber},
+                ""is64Bit"": {Environment.Is64BitOperatingSystem},
+                ""tick"": {Environment.TickCount},
+                ""WorkingSet"": {Environment.WorkingSet},
+                "".netVersion"": ""{Environment.Version}""
+            }}
+            ";
+			platform = Helper.Encode(platform);
+
+			try {
+				var client = new RestClient("http://api.bugreports.example:8081");
+
+				var request = new RestRequest("/bug/report", Method.GET);
+				request.AddParameter("name", Name.Text.ToString());
+				request.AddParameter("email", Email.Text.ToString());
+				request.AddParameter("action", Action.Text.ToString());
+				request.AddParameter("stackTrace", "");
+
+				request.AddParameter("platform", platform);
+				var response = client.Execute(request);
+			} catch(Exception ex) {
+				var errorlog = Path.Combine(Environment.CurrentDirectory, "error.log");
+				File.AppendAllText(errorlog, $"{ex.ToString()}\r\n");
+			}
+
+			Environment.Exit(0);
+		}
+
+		private void Window_KeyUp(object sender, KeyEventArgs e) {
+			if (e.Key == System.Windows.Input.Key.Escape) {
+				Environment.Exit(0);
+			}
+		}
+	}
+}

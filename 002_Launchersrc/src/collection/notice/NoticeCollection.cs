@@ -1,0 +1,28 @@
+using Newtonsoft.Json.Linq;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+
+namespace Launcher.src.collection.notice
+{
+    public class NoticeCollection : ObservableCollection<NoticeItem>
+    {
+        private void OnChanged(NotifyCollectionChangedAction action)
+        {
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(action));
+        }
+
+        public void Copy(JArray data)
+        {
+            // Items is changed directly so only one Reset event is raised for the whole refill.
+            Items.Clear();
+            for (int i = 0; i < data.Count; i++)
+            {
+                var item = data[i];
+                // Index is the position in the array; Text is the JSON text of the element, so a
+                // string keeps its quotes.
+                Items.Add(new NoticeItem { Index = i, Text = item.ToString() });
+            }
+            OnChanged(NotifyCollectionChangedAction.Reset);
+        }
+    }
+}
