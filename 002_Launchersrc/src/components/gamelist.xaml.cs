@@ -2,14 +2,12 @@ using Launcher.src.redux.action.game;
 using Launcher.src.redux.state;
 using Launcher.src.redux.state.game;
 using Launcher.src.utils;
-using Launcher.src.utils.cmdHelper;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Linq;
 using System;
-using Launcher.src.utils.Util;
 using System.Windows.Media.Animation;
 using System.Windows.Media;
 using System.Collections.Immutable;
@@ -342,7 +340,7 @@ namespace Launcher.src.components
             // ScrollColor.
             this.DataContext = this;
             Initialize(App.Store.GetState());
-            App.Store.Subscribe<State>((state) =>
+            App.Store.Subscribe((state) =>
             {
                 // Data and filters are compared by reference. The work hops to a thread-pool
                 // thread and back to the dispatcher, where filters is assigned from the state

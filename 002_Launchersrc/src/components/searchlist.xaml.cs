@@ -1,5 +1,4 @@
 using Launcher.src.collection.search;
-using Launcher.src.common;
 using Launcher.src.redux.action;
 using Launcher.src.redux.state;
 using Launcher.src.utils;

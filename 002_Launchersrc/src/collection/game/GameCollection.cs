@@ -1,4 +1,3 @@
-using Launcher.src.collection.process;
 using Launcher.src.redux.state.game;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,4 +1,3 @@
-using Launcher.src.collection.process;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;

@@ -99,7 +99,7 @@ namespace Launcher.src.components.bottom
                 if (list.FindAll(util => util.IsSelected).Count == 0) {
                     // Which clear is sent depends on whether games are currently grouped by
                     // platform or by category.
-                    if(state.Game.FilterType == Launcher.src.collection.game.GameSortedType.PLATFORM){
+                    if(state.Game.FilterType == Launcher.src.redux.state.game.FilterType.ALL){
                         App.Store.Dispatch(GameAction.FilterAllEvent("PlatformClear"));
                     }else{
                         App.Store.Dispatch(GameAction.FilterAllEvent("CategoryClear"));

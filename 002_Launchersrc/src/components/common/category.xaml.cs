@@ -15,7 +15,6 @@ using Launcher.src.redux.state;
 using Newtonsoft.Json.Bson;
 using Launcher.src.redux.action.game;
 using Redux;
-using Launcher.src.utils.config;
 
 namespace Launcher.src.components.common
 {
@@ -106,11 +105,11 @@ namespace Launcher.src.components.common
                 {
                     this.RenderToList(state);
                 }
-                // On AllClear with FilterType NONE, every selected item is cleared, and each clear
+                // On AllClear with FilterType ALL, every selected item is cleared, and each clear
                 // dispatches its own Category event through the setter. FilterAction is then
                 // written back as "None" on the state so later notifications do not repeat the
                 // clear.
-                if (state.Game.FilterAction == "AllClear" && state.Game.FilterType == redux.state.game.FilterType.NONE)
+                if (state.Game.FilterAction == "AllClear" && state.Game.FilterType == redux.state.game.FilterType.ALL)
                 {
                     List<CategoryItem> categories = this.Categories.ItemsSource as List<CategoryItem>;
                     if (categories != null)

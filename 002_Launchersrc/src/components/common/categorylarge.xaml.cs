@@ -1,10 +1,8 @@
-using Launcher.src.components.sub;
 using Launcher.src.components.util;
 using Launcher.src.redux.action.game;
 using Launcher.src.redux.state;
 using Launcher.src.redux.state.game;
 using Launcher.src.utils;
-using Launcher.src.utils.config;
 using Newtonsoft.Json.Linq;
 using Redux;
 using System;

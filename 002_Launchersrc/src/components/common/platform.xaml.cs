@@ -104,7 +104,7 @@ namespace Launcher.src.components.common
                     RenderToList(state);
                 }
 
-                if(state.Game.FilterAction == "PlatformClear" && state.Game.FilterType == redux.state.game.FilterType.PLATFORM)
+                if(state.Game.FilterAction == "PlatformClear" && state.Game.FilterType == redux.state.game.FilterType.ALL)
                 {
                     var arr = (Platforms.ItemsSource as List<PlatformItem>);
                     arr.ForEach(platform => {
@@ -114,7 +114,7 @@ namespace Launcher.src.components.common
                     state.Game.FilterAction = "None";
                 }
 
-                if (state.Game.FilterAction == "PlatformInit" && state.Game.FilterType == redux.state.game.FilterType.PLATFORM)
+                if (state.Game.FilterAction == "PlatformInit" && state.Game.FilterType == redux.state.game.FilterType.ALL)
                 {
                     var arr = (Platforms.ItemsSource as List<PlatformItem>);
                     arr.ForEach(platform => {

@@ -1,5 +1,3 @@
-using Launcher.src.constant;
-using Launcher.src.model;
 using Launcher.src.utils;
 using Redux.action;
 using System.Windows;

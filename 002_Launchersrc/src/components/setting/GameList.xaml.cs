@@ -1,9 +1,5 @@
-using Launcher.src.components.setting.create;
 using Launcher.src.redux.action.game;
 using Launcher.src.redux.state.game;
-using Launcher.src.redux.state.task;
-using Launcher.src.task;
-using Launcher.src.task.game;
 using Launcher.src.utils;
 using Launcher.src.viewers;
 using ICSharpCode.SharpZipLib.Zip;

@@ -374,7 +374,7 @@ namespace Launcher.src.components.setting {
                             data.Add("color", state.Common.Config["color"]);
                             data.Add("config", CryptoUtil.Decode(File.ReadAllText(Path.Combine(App.CustomPath, @"resources\config.xs"))));
                             data.Add("adminPw", App.AdminPw);
-                            data.Add("filterType", state.Game.FilterType == redux.state.enums.FilterType.ALL ? "all" : "category");
+                            data.Add("filterType", state.Game.FilterType == redux.state.game.FilterType.ALL ? "all" : "category");
                             data.Add("graphic", Registry.LocalMachine.OpenSubKey("SOFTWARE\\xslauncher").GetValue("graphic") as string ?? "");
                             data.Add("layout", state.Common.Layout);
                             data.Add("left", state.Common.Left);

@@ -4,8 +4,6 @@ using Launcher.src.redux.action.game;
 using Launcher.src.redux.state;
 using Launcher.src.redux.state.game;
 using Launcher.src.utils;
-using Launcher.src.utils.cmdHelper;
-using Launcher.src.utils.Util;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RestSharp;
@@ -40,7 +38,7 @@ namespace Launcher.src.containers.bottom
             Initialize(App.Store.GetState());
             // Runs on every store change. Type is reassigned only when the theme object or the
             // filter type differs, because the setter reloads images and raises PropertyChanged.
-            App.Store.Subscribe<State>((state) =>
+            App.Store.Subscribe((state) =>
             {
                 // The comparison is by reference, so a new ThemeFile instance re-runs Initialize
                 // even if its contents match.

@@ -4,8 +4,6 @@ using Launcher.src.redux.action.game;
 using Launcher.src.redux.state;
 using Launcher.src.redux.state.game;
 using Launcher.src.utils;
-using Launcher.src.utils.cmdHelper;
-using Launcher.src.utils.Util;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RestSharp;
@@ -42,7 +40,7 @@ namespace Launcher.src.containers.full
             // Runs on every store change. Type is reassigned only when the theme object or the
             // filter type differs, because the setter reloads images and raises PropertyChanged
             // each time.
-            App.Store.Subscribe<State>((state) =>
+            App.Store.Subscribe((state) =>
             {
                 // The comparison is by reference, so any new ThemeFile instance re-runs Initialize
                 // even when its contents are equal.

@@ -1,4 +1,3 @@
-using Launcher.src.util.command.impl;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;

@@ -1,4 +1,3 @@
-using Launcher.src.util.communication;
 using System.Collections.Generic;
 
 namespace Launcher.src.components.setting.collection.steam
