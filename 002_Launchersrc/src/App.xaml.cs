@@ -1,6 +1,5 @@
 using Launcher.src.components.setting.collection.steam;
 using Launcher.src.redux.action.common;
-using Launcher.src.redux.action.game;
 using Launcher.src.redux.reducer;
 using Launcher.src.redux.state;
 using Launcher.src.redux.state.common;
@@ -103,7 +102,6 @@ namespace Launcher
             {
                 Store.Dispatch(CommonAction.ChangeLogo(new BitmapImage(new Uri(logo))));
             }
-            Store.Dispatch(GameAction.GameListLoad());
 
             CurrentWindow = new MainWindow();
             CurrentWindow.Show();

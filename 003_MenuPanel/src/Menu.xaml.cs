@@ -336,13 +336,13 @@ namespace MenuPanel {
                 JArray menus = data["menu"] as JArray;
 
                 // With no menus, the user either quits or is sent into edit mode, which itself
-                // prompts for the password.
+                // prompts for the password on the UI thread, where the dialog can open.
                 if (menus.Count < 1) {
                     if (Helper.ShowMsg("메뉴가 존재하지 않습니다. 메뉴를 추가하시겠습니까?", "알림", System.Windows.Forms.MessageBoxButtons.YesNo) != System.Windows.Forms.DialogResult.Yes) {
                         System.Environment.Exit(0);
                         return;
                     }
-                    this.IsEdit = true;
+                    this.Dispatcher.Invoke(() => this.IsEdit = true);
                 }
                 // RenderBackground must be called before RenderMenu. Its queued action creates the
                 // Menus entries that RenderMenu indexes by position.
@@ -637,7 +637,10 @@ namespace MenuPanel {
 
         private void TitleEditBox_KeyUp(object sender, KeyEventArgs e) {
             Key key = e.Key;
-
+            // Enter ends the title edit; the binding has already stored the text.
+            if (key == Key.Enter) {
+                ((sender as TextBox).DataContext as MenuListItem).IsTitleEdit = false;
+            }
         }
 
         private void ColorModalClose_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) {
