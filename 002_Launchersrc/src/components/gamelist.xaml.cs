@@ -444,9 +444,15 @@ namespace Launcher.src.components
             {
                 Header = "게임 폴더 열기"
             };
+            GameItem game = (sender as UserControl).DataContext as GameItem;
             item.Click += (object o, RoutedEventArgs s) =>
             {
-
+                // The folder the game runs in, as RunGame finds it.
+                string folder = game.Type == "reg" ? Helper.GetPathFromRegistry(game.Path) : game.Path.Split('|')[0];
+                if (System.IO.Directory.Exists(folder))
+                {
+                    System.Diagnostics.Process.Start(folder);
+                }
             };
             ctxMenu.Items.Add(item);
             ctxMenu.IsOpen = true;

@@ -31,6 +31,11 @@ namespace Launcher.src.viewers
 
         private void OnHeaderEvent(HeaderEvent headerEvent)
         {
+            // A closed window stays subscribed to the store, so it ignores the events.
+            if (!this.IsVisible)
+            {
+                return;
+            }
             UserControl tab = null;
             switch (headerEvent)
             {
@@ -59,7 +64,7 @@ namespace Launcher.src.viewers
                     this.Close();
                     return;
             }
-            if (tab != null && this.IsVisible)
+            if (tab != null)
             {
                 this.Tab.Content = tab;
             }

@@ -18,8 +18,8 @@ namespace Launcher.src.collection.notice
             for (int i = 0; i < data.Count; i++)
             {
                 var item = data[i];
-                // Index is the position in the array; Text is the JSON text of the element, so a
-                // string keeps its quotes.
+                // Index is the position in the array; Text is the element's text, so a string
+                // gives its value without quotes.
                 Items.Add(new NoticeItem { Index = i, Text = item.ToString() });
             }
             OnChanged(NotifyCollectionChangedAction.Reset);

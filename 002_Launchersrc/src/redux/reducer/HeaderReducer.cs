@@ -22,9 +22,11 @@ namespace Launcher.src.redux.reducer
             }
             else if (action is CommonAction && action.Type == nameof(CommonAction.SetTheme))
             {
-                // The common reducer runs first, so ThemeFile already holds the new theme.
+                // The common reducer runs first, so ThemeFile already holds the new theme. The
+                // event is cleared, so no subscriber takes the new Header for a repeated event.
                 header = state.Header.Copy();
                 header.Images = LoadImages(state);
+                header.Event = HeaderEvent.NONE;
             }
             else
             {
