@@ -26,7 +26,7 @@ namespace Launcher.src.viewers
             InitializeComponent();
             State state = App.Store.GetState();
             this.header = state.Header;
-            this.Body.ContentTemplate = (DataTemplate)this.FindResource(state.Common.Layout);
+            this.Body.Content = ((DataTemplate)this.FindResource(state.Common.Layout)).LoadContent();
             this.MoveTo(state.Common.Top, state.Common.Left);
 
             App.Store.Subscribe((next) =>
