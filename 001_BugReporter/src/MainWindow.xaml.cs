@@ -36,7 +36,7 @@ namespace BugReporter {
             {{
                 ""osVersion"": ""{Environment.OSVersion}"",
                 ""buildNumber"": {buildNumber},
-                ""is64Bit"": {Environment.Is64BitOperatingSystem},
+                ""is64Bit"": {(Environment.Is64BitOperatingSystem ? "true" : "false")},
                 ""tick"": {Environment.TickCount},
                 ""WorkingSet"": {Environment.WorkingSet},
                 "".netVersion"": ""{Environment.Version}""

@@ -548,10 +548,13 @@ namespace MenuPanel {
         }
 
         /// <summary>
-        /// Finds the panel that owns the item by reference. It returns null if no panel holds it.
+        /// Finds the panel that owns the item by reference, skipping the empty slots. It returns
+        /// null if no panel holds it.
         /// </summary>
         private MenuListItem GetMenuListItem(MenuItem target) {
             foreach (MenuListItem listItem in Menus) {
+                if (listItem.Items == null)
+                    continue;
                 foreach (MenuItem subItem in listItem.Items) {
                     if (subItem == target) {
                         return listItem;
@@ -759,6 +762,8 @@ namespace MenuPanel {
 
         private void EditorSave_Click(object sender, RoutedEventArgs e) {
             this.IsModalOpen = false;
+            // The saved edit stays: a later Escape has no snapshot to copy back.
+            this.BackupItem = null;
         }
 
         private void EditorClose_Click(object sender, RoutedEventArgs e) {

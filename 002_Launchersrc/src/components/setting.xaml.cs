@@ -133,7 +133,7 @@ namespace Launcher.src.components
 					this.Initialize(state);
 
 					// After re-initialising, the slider's value is pushed back to the device.
-					this.SetSoundVolume((int)this.VolumeSlider.Value);
+					this.SetSoundVolume((int)Math.Round(this.VolumeSlider.Value));
 				}
 
 				if (state.Common.WindowEvent != null && state.Common.WindowEvent != "")
@@ -163,7 +163,7 @@ namespace Launcher.src.components
 
 		private void Slider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
 		{
-			this.SetSoundVolume((int)this.VolumeSlider.Value);
+			this.SetSoundVolume((int)Math.Round(this.VolumeSlider.Value));
 		}
 
 		private void Grid_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)

@@ -258,7 +258,7 @@ namespace Launcher.src.components.setting
                                 shortcut.TargetPath = Path.GetFullPath(selectedFile.FullName);
                                 shortcut.WorkingDirectory = Path.GetDirectoryName(selectedFile.FullName);
                                 shortcut.Save();
-                                App.Store.Dispatch(GameAction.AddGameData(JsonUtil.CustomGameGenerator(selectedFile, "", "exe")));
+                                App.Store.Dispatch(GameAction.AddGameData(JsonUtil.CustomGameGenerator(new FileInfo(destPath), "", "exe")));
                             }
                         }
                         else
@@ -266,7 +266,7 @@ namespace Launcher.src.components.setting
                             // An exception thrown here is not caught, so it stops the loop, and
                             // any files after this one in the selection are not processed.
                             selectedFile.CopyTo(Path.Combine(App.CustomGamePath.FullName, selectedFile.Name));
-                            App.Store.Dispatch(GameAction.AddGameData(JsonUtil.CustomGameGenerator(selectedFile, "", "exe")));
+                            App.Store.Dispatch(GameAction.AddGameData(JsonUtil.CustomGameGenerator(new FileInfo(destPath), "", "exe")));
                         }
                     }
                     System.Windows.Forms.Cursor.Current = Cursors.Default;

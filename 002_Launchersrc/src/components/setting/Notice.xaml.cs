@@ -93,13 +93,11 @@ namespace Launcher.src.components.setting
             {
                 try
                 {
-                    // Tag holds the Index set when the item was added; after a removal, indices
-                    // shift, so an edit can reach a different item or an out-of-range one, and
-                    // that exception is swallowed.
-                    var tag = Convert.ToInt32(btn.Tag);
+                    // The edit lands on the TextBox's own item: Index is not renumbered by a
+                    // removal, so it cannot find the item.
                     // The TextBox binding is OneWay, so typed text reaches the item only through
                     // this handler.
-                    collection[tag].Text = btn.Text;
+                    ((NoticeItem)btn.DataContext).Text = btn.Text;
                 } catch { }
             }
         }
