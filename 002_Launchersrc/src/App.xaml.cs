@@ -35,7 +35,10 @@ namespace Launcher
         public static DirectoryInfo CustomGamePath { get; private set; }
         public static string TempDir { get; private set; }
         public static string AuthKey { get; private set; }
-        public static string AdminPw { get; private set; }
+        /// <summary>
+        /// Read when asked: the Theme tab may have changed it since the start.
+        /// </summary>
+        public static string AdminPw => Registry.LocalMachine.CreateSubKey("SOFTWARE\\xslauncher").GetValue("adminPw") as string;
         public static string BaseUrl { get; private set; }
         public static bool HasCounterServer { get; private set; }
         /// <summary>
@@ -63,7 +66,6 @@ namespace Launcher
             RegistryKey settings = Registry.LocalMachine.CreateSubKey("SOFTWARE\\xslauncher");
             RegistryKey server = Registry.LocalMachine.CreateSubKey("SOFTWARE\\cl_server");
             LoadAuthKey();
-            AdminPw = settings.GetValue("adminPw") as string;
             ParseBaseIp();
             AccountServerIp = server.GetValue("accountServerIp") as string ?? "";
             GameboxListServerIp = server.GetValue("gameboxListServerIp") as string ?? "";
@@ -150,11 +152,12 @@ namespace Launcher
         }
 
         /// <summary>
-        /// The counter server's address from the registry, and whether it answers.
+        /// The counter server's address from the registry (this machine when none is set), and
+        /// whether it answers.
         /// </summary>
         public static void ParseBaseIp()
         {
-            BaseUrl = $"http://{Registry.LocalMachine.CreateSubKey("SOFTWARE\\cl_server").GetValue("ip")}:8181";
+            BaseUrl = $"http://{Registry.LocalMachine.CreateSubKey("SOFTWARE\\cl_server").GetValue("ip", "localhost")}:8181";
             HasCounterServer = Helper.HasCounterServer();
         }
 

@@ -378,7 +378,7 @@ namespace Launcher.src.components
                     }
                 }
                 // A theme or color change re-reads the colors, reloads the list and clears datas,
-                // so RenderToList picks up the state's data again.
+                // so RenderToList picks up the store's reloaded data.
                 if (state.Common.ThemeFile != config || state.Common.Color != color)
                 {
                     color = state.Common.Color;
@@ -387,7 +387,7 @@ namespace Launcher.src.components
                     OnPropertyChanged("ScrollColor");
                     App.Store.Dispatch(GameAction.GameListLoad());
                     datas = null;
-                    RenderToList(state);
+                    RenderToList(App.Store.GetState());
                 }
             });
             // The spinner stays visible until RenderToList hides it after a store update.
@@ -447,8 +447,10 @@ namespace Launcher.src.components
             GameItem game = (sender as UserControl).DataContext as GameItem;
             item.Click += (object o, RoutedEventArgs s) =>
             {
-                // The folder the game runs in, as RunGame finds it.
-                string folder = game.Type == "reg" ? Helper.GetPathFromRegistry(game.Path) : game.Path.Split('|')[0];
+                // The game's folder: the registry location for "reg" games, the folder of the target
+                // for custom games ("{folder}|{target}").
+                string folder = game.Type == "reg" ? Helper.GetPathFromRegistry(game.Path)
+                    : game.Type == "custom" ? System.IO.Path.GetDirectoryName(game.Path.Split('|')[1]) : game.Path;
                 if (System.IO.Directory.Exists(folder))
                 {
                     System.Diagnostics.Process.Start(folder);

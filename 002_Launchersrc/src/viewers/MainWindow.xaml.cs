@@ -6,6 +6,7 @@ using Launcher.src.redux.state.header;
 using Launcher.src.utils;
 using Microsoft.Win32;
 using System;
+using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -116,7 +117,8 @@ namespace Launcher.src.viewers
                 RegistryKey settings = Registry.LocalMachine.CreateSubKey("SOFTWARE\\xslauncher");
                 string banner = settings.GetValue("popupBanner") as string;
                 string image = settings.GetValue("popupImage") as string;
-                if (banner != null && image != null)
+                // Both files may be gone since they were chosen (moved, or restored from another PC).
+                if (File.Exists(banner) && File.Exists(image))
                 {
                     new PopupViewer(banner, image, settings.GetValue("popupHref") as string ?? "") { Owner = this }.Show();
                 }

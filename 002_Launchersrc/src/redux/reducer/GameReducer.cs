@@ -3,11 +3,8 @@ using Launcher.src.redux.state;
 using Launcher.src.redux.state.game;
 using Launcher.src.utils;
 using Microsoft.Win32;
-using Newtonsoft.Json.Linq;
 using Redux.action;
 using System.Collections.Immutable;
-using System.IO;
-using System.Linq;
 
 namespace Launcher.src.redux.reducer
 {
@@ -36,7 +33,7 @@ namespace Launcher.src.redux.reducer
                     SaveFilterType(gameAction.FilterType);
                     break;
                 case nameof(GameAction.GameListLoad):
-                    game.Data = LoadGameList(state);
+                    game.Data = gameAction.Data;
                     break;
                 case nameof(GameAction.AddGameData):
                     game.Data = game.Data.Add(Helper.GameGenerator(state, gameAction.Game));
@@ -88,42 +85,6 @@ namespace Launcher.src.redux.reducer
         private static void SaveFilterType(FilterType filterType)
         {
             Registry.LocalMachine.CreateSubKey("SOFTWARE\\xslauncher").SetValue("filterType", filterType == FilterType.ALL ? "all" : "category");
-        }
-
-        /// <summary>
-        /// game.xs with the customGame overrides, the games in the custom folder and the gamebox
-        /// list, each made into a GameItem.
-        /// </summary>
-        private static ImmutableList<GameItem> LoadGameList(State state)
-        {
-            JObject gameData = JsonUtil.ParseXS("game.xs");
-            JArray data = (JArray)gameData["data"];
-
-            JObject customs;
-            if (state.Common.Config.TryGetValue("customGame", out customs))
-            {
-                foreach (JObject game in data)
-                {
-                    JObject custom = customs[game["name"].ToString()] as JObject;
-                    if (custom != null)
-                    {
-                        game["type"] = custom["type"];
-                        game["path"] = custom["path"];
-                    }
-                }
-            }
-
-            App.CustomGamePath.Create();
-            foreach (FileInfo file in App.CustomGamePath.GetFiles())
-            {
-                bool isSteam = file.Extension == ".url" && File.ReadAllText(file.FullName).Contains("steam://");
-                JObject custom = isSteam ? JsonUtil.CustomSteamGenerator(file) : JsonUtil.CustomGameGenerator(file);
-                data.Add(custom);
-            }
-
-            GameboxUtil.LoadGamebox(gameData);
-
-            return ImmutableList.CreateRange(gameData["data"].Select(game => Helper.GameGenerator(state, (JObject)game)));
         }
     }
 }
