@@ -87,6 +87,15 @@ namespace Tests.Launcher
             {
                 Assert.True(theme.ContainsKey("image:" + key) && theme["image:" + key] is byte[], key);
             }
+            // A pressed or selected image differs from its normal one, so a selection shows.
+            var pairs = new List<string[]> { new[] { "check_normal", "check_orange" }, new[] { "check_normal", "check_blue" },
+                new[] { "catagories_btn", "catagories_btn2" } };
+            pairs.AddRange(keys.Where(k => k.EndsWith("_pre")).Select(k => new[] { k.Substring(0, k.Length - 4), k }));
+            pairs.AddRange(config["category"]["data"].Where(c => c["icon"] != null).Select(c => new[] { (string)c["icon"], (string)c["iconPress"] }));
+            foreach (var pair in pairs)
+            {
+                Assert.False(((byte[])theme["image:" + pair[0]]).SequenceEqual((byte[])theme["image:" + pair[1]]), pair[1]);
+            }
             var color = JsonConvert.DeserializeObject<JObject>((string)theme["json:color"]);
             foreach (var key in Colors)
             {
