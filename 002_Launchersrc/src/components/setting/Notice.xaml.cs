@@ -93,8 +93,8 @@ namespace Launcher.src.components.setting
             {
                 try
                 {
-                    // The edit lands on the TextBox's own item: Index is not renumbered by a
-                    // removal, so it cannot find the item.
+                    // The edit lands on the TextBox's own item, not on collection[Index]: a
+                    // removal does not renumber Index.
                     // The TextBox binding is OneWay, so typed text reaches the item only through
                     // this handler.
                     ((NoticeItem)btn.DataContext).Text = btn.Text;
