@@ -24,12 +24,13 @@ namespace BugReporter {
 			Environment.OSVersion.ToString();
 			int buildNumber = 0;
 			try {
-				RegistryKey key = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows NT\CurrentVersion");
-				string productName = key.GetValue("ProductName") as string;
-				if (productName == null)
-					Environment.OSVersion.ToString();
-				int lastBuildNumber;
-				buildNumber = int.TryParse(key.GetValue("CurrentBuildNumber") as string, out lastBuildNumber) ? lastBuildNumber : 0;
+				using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows NT\CurrentVersion")) {
+					string productName = key.GetValue("ProductName") as string;
+					if (productName == null)
+						Environment.OSVersion.ToString();
+					int lastBuildNumber;
+					buildNumber = int.TryParse(key.GetValue("CurrentBuildNumber") as string, out lastBuildNumber) ? lastBuildNumber : 0;
+				}
 			} catch { }
 
 			var platform = $@"
@@ -45,9 +46,10 @@ namespace BugReporter {
 			platform = Helper.Encode(platform);
 
 			try {
-				var client = new RestClient("http://api.bugreports.example:8081");
+				var client = new RestClient("https://api.bugreports.example:8081");
 
-				var request = new RestRequest("/bug/report", Method.GET);
+				// The report, name and email included, goes in the body of the request, not in its address.
+				var request = new RestRequest("/bug/report", Method.POST);
 				request.AddParameter("name", Name.Text.ToString());
 				request.AddParameter("email", Email.Text.ToString());
 				request.AddParameter("action", Action.Text.ToString());
