@@ -62,6 +62,7 @@ namespace MenuPanel {
                     // catch below then ends the process, just as a missing "adminPw" value does.
                     RegistryKey sub = reg.OpenSubKey("SOFTWARE\\xslauncher");
                     string pw = (sub.GetValue("adminPw") as string);
+                    sub.Close();
 
 
                     if (pw == null)
@@ -368,7 +369,7 @@ namespace MenuPanel {
 
         /// <summary>
         /// Returns null when no presets were loaded. Otherwise it keeps drawing until the pick is a
-        /// different ImageSource instance from the current thumbnail.
+        /// different ImageSource instance from the current thumbnail, unless there is only one.
         /// </summary>
         private ImageSource RandomPreset(MenuListItem item) {
             if (this._presetImg.Count <= 0) {
@@ -379,7 +380,7 @@ namespace MenuPanel {
             Random ran = new Random();
 
             ImageSource img = _presetImg[ran.Next(this._presetImg.Count)];
-            while (item.Thumbnail == img) {
+            while (item.Thumbnail == img && this._presetImg.Count > 1) {
                 img = _presetImg[ran.Next(this._presetImg.Count)];
             }
 

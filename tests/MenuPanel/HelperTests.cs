@@ -43,8 +43,9 @@ namespace Tests.MenuPanel
 
         [Theory]
         [InlineData(".png", true)]
-        [InlineData(".PNG", false)]
-        public void IsImageComparesExtensionCaseSensitively(string extension, bool expected)
+        [InlineData(".PNG", true)]
+        [InlineData(".txt", false)]
+        public void IsImageIgnoresExtensionCase(string extension, bool expected)
         {
             string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + extension);
             File.WriteAllText(path, "");

@@ -18,8 +18,8 @@ namespace MenuPanel.Util
             if (!File.Exists(path))
                 return false;
 
-            // The comparison is case-sensitive, so "a.JPG" is not treated as an image.
-            return imgExtensions.Any((extension) => extension.Equals(Path.GetExtension(path)));
+            // The case of the extension does not matter, so "a.JPG" is an image too.
+            return imgExtensions.Any((extension) => extension.Equals(Path.GetExtension(path), StringComparison.OrdinalIgnoreCase));
         }
 
         public static bool HasKey(JObject obj, string key)
