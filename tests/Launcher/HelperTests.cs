@@ -1,8 +1,12 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Threading.Tasks;
 using ICSharpCode.SharpZipLib.Zip;
@@ -107,6 +111,38 @@ namespace Tests.Launcher
 
             Assert.Equal("top.txt", File.ReadAllText(Path.Combine(dest, "top.txt")));
             Assert.Equal("sub/inner.txt", File.ReadAllText(Path.Combine(dest, "sub", "inner.txt")));
+        }
+
+        [Fact]
+        public void DecompressRefusesAnEntryOutsideTheFolder()
+        {
+            var zip = Path.Combine(this.dir, "a.zip");
+            using (var stream = new ZipOutputStream(File.Create(zip)))
+            {
+                stream.PutNextEntry(new ZipEntry("../up.txt"));
+            }
+
+            Assert.Throws<IOException>(() => Helper.Decompress(zip, Path.Combine(this.dir, "out")));
+            Assert.False(File.Exists(Path.Combine(this.dir, "up.txt")));
+        }
+
+        [Fact]
+        public void ParseThemeReadsOnlyTheTypesAThemeHolds()
+        {
+            var path = Path.Combine(this.dir, "theme.xs");
+            Action<object> write = value =>
+            {
+                using (var ms = new MemoryStream())
+                {
+                    new BinaryFormatter().Serialize(ms, new Dictionary<string, object> { { "json:color", "{}" }, { "image:a", value } });
+                    File.WriteAllBytes(path, CryptoUtil.Encode(ms.ToArray()));
+                }
+            };
+
+            write(new byte[] { 1, 2 });
+            Assert.Equal(new byte[] { 1, 2 }, Helper.ParseTheme(path)["image:a"]);
+            write(new ArrayList { 1 });
+            Assert.Throws<SerializationException>(() => Helper.ParseTheme(path));
         }
 
         [Fact]

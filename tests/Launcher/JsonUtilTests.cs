@@ -84,7 +84,7 @@ namespace Tests.Launcher
         [Fact]
         public void CustomGameGeneratorTakesTheIconFileOfAUrl()
         {
-            var file = this.Write("web.url", "[InternetShortcut]\nURL=https://example.com/\nIconFile=C:\\icons\\web.ico\n");
+            var file = this.Write("web.url", "[InternetShortcut]\r\nURL=https://example.com/\r\nIconFile=C:\\icons\\web.ico\r\n");
             Assert.Equal(this.dir + "|C:\\icons\\web.ico", (string)JsonUtil.CustomGameGenerator(file)["path"]);
         }
 

@@ -353,10 +353,10 @@ namespace Launcher.src.components
                         () =>
                         {
                             filters = state.Game.Filter;
-                            // With a list already shown, an unchanged item count is treated as a
-                            // filter-only change. The existing ItemsSource is kept and only
-                            // container visibility is updated, even if the data itself changed.
-                            if (GameListControl.Items.Count > 0 && state.Game.Data.Count == datas.Count)
+                            // With a list already shown, unchanged data is a filter-only change.
+                            // The existing ItemsSource is kept and only container visibility is
+                            // updated; new data is rendered again.
+                            if (GameListControl.Items.Count > 0 && state.Game.Data == datas)
                             {
                                 UpdateToList(state);
                             }

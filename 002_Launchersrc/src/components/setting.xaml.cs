@@ -95,9 +95,13 @@ namespace Launcher.src.components
 
 			try
 			{
-				var deviceEnumerator = new MMDeviceEnumerator();
-				// Uses the default playback endpoint for the multimedia role.
-				this.audioDevice = deviceEnumerator.GetDefaultAudioEndpoint(DataFlow.Render, Role.Multimedia);
+				// The device of an earlier call is released before the new one is taken.
+				this.audioDevice?.Dispose();
+				using (var deviceEnumerator = new MMDeviceEnumerator())
+				{
+					// Uses the default playback endpoint for the multimedia role.
+					this.audioDevice = deviceEnumerator.GetDefaultAudioEndpoint(DataFlow.Render, Role.Multimedia);
+				}
 				// Setting the slider raises ValueChanged, which writes the same volume back to the
 				// device.
 				this.VolumeSlider.Value = this.audioDevice.AudioEndpointVolume.MasterVolumeLevelScalar * 100;
@@ -168,8 +172,8 @@ namespace Launcher.src.components
 
 		private void Grid_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
 		{
-			// ClickCount >= 1 accepts every click, including the first of a double-click.
-			if (e.ClickCount >= 1 && sender is Grid grid && grid.Tag is string tag)
+			// Only the first click counts, so a double-click starts the tool once.
+			if (e.ClickCount == 1 && sender is Grid grid && grid.Tag is string tag)
 			{
 				// Uses the full path under the system directory instead of relying on PATH lookup.
 				string controlPath = Path.Combine(Environment.SystemDirectory, "control.exe");

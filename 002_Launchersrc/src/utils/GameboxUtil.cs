@@ -56,9 +56,11 @@ namespace Launcher.src.utils
             {
                 // Exceptions are swallowed and give null, as does a missing key. A missing
                 // InstallPath value makes ToString throw, which also ends in null.
-                RegistryKey _rKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Wow6432Node\\Valve\\Steam");
-                if (_rKey != null)
-                    return _rKey.GetValue("InstallPath").ToString();
+                using (RegistryKey _rKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Wow6432Node\\Valve\\Steam"))
+                {
+                    if (_rKey != null)
+                        return _rKey.GetValue("InstallPath").ToString();
+                }
             }
             catch { }
 

@@ -38,11 +38,11 @@ namespace Launcher.src.utils
                     Regex r = new Regex("\\nURL=.*");
                     // Takes the URL line that follows a newline and prefixes it with "|"; a file
                     // with no such line makes Split return one element and index 1 throws.
-                    target = $"|{Regex.Replace(r.Match(content).Value.Split('=')[1], "\n", "")}";
+                    target = $"|{Regex.Replace(r.Match(content).Value.Split('=')[1], @"(\r|\n)", "")}";
 
                     // The drive prefix "D:" is replaced with App.GameBoxRoot, so an icon stored as
                     // "D:\x.ico" resolves under that root.
-                    icon = Regex.Replace(Regex.Replace(ricon.Match(content).Value.Split('=')[1], "D:", App.GameBoxRoot), "\n", "");
+                    icon = Regex.Replace(Regex.Replace(ricon.Match(content).Value.Split('=')[1], "D:", App.GameBoxRoot), @"(\r|\n)", "");
                     break;
 
                 default:
@@ -100,7 +100,7 @@ namespace Launcher.src.utils
                     content = r.Match(content).Value;
                     // For .url files the icon path is used as the target; a file without an
                     // IconFile line throws here.
-                    target = content.Split('=')[1];
+                    target = content.Split('=')[1].TrimEnd('\r');
                     break;
                 default:
                     target = file.FullName;

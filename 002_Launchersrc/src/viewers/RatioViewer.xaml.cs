@@ -27,7 +27,10 @@ namespace Launcher.src.viewers
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception)
+            {
+                new MessageBox() { Title = "설정에 실패하였습니다.", Content = "화면 비율을 변경하지 못했습니다." }.Show();
+            }
         }
     }
 }

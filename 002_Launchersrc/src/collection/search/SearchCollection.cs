@@ -52,13 +52,13 @@ namespace Launcher.src.collection.search
                 RestClient client = new RestClient(App.BaseUrl);
                 RestRequest request = new RestRequest(string.Format("/collection?type=naver&limit=10&authKey={0}", App.AuthKey), Method.GET);
                 response = client.Execute(request);
-                // The fallback server is tried only when the first reply has no body; a non-empty
-                // error body goes on to parsing.
-                if (response.Content == null || response.Content == string.Empty)
+                // The fallback server is tried when the first reply failed or has no body, so an
+                // error body never reaches the cache.
+                if (!response.IsSuccessful || response.Content == null || response.Content == string.Empty)
                 {
                     client = new RestClient(App.ServerUrl);
                     response = client.Execute(request);
-                    if (response.Content == null || response.Content == string.Empty)
+                    if (!response.IsSuccessful || response.Content == null || response.Content == string.Empty)
                     {
                         // If both servers return nothing, the cached file stands in as the
                         // response.
@@ -81,7 +81,7 @@ namespace Launcher.src.collection.search
                         for (int i = 0; i < 5; i++)
                         {
                             // This reads "data" entries 0 to 9; with fewer than ten the indexer
-                            // throws, the catch ends the loop, and no Reset is raised.
+                            // throws and the catch ends the loop with a Reset for what was added.
                             State state = App.Store.GetState();
                             this.Items.Add(new SearchItem
                             {
@@ -100,7 +100,10 @@ namespace Launcher.src.collection.search
                         // the view rebind.
                         OnChanged(NotifyCollectionChangedAction.Reset);
                     }
-                    catch { }
+                    catch
+                    {
+                        OnChanged(NotifyCollectionChangedAction.Reset);
+                    }
                 }));
 
             }

@@ -20,7 +20,7 @@ namespace Launcher.src.components.common
     /// <summary>
     /// categorylarge.xaml에 대한 상호 작용 논리
     /// </summary>
-    public partial class CategoryLarge : UserControl
+    public partial class CategoryLarge : UserControl, INotifyPropertyChanged
     {
         /// <summary>
         /// Values from the last render. The subscription compares against them to decide whether to
@@ -105,14 +105,14 @@ namespace Launcher.src.components.common
                     this.Categories.ItemsSource = this.list;
                 }));
             }           
-            // Resets both platform images to their normal images. Invoke blocks until the
+            // Redraws both platform images as pressed or normal by their Tag. Invoke blocks until the
             // dispatcher runs the delegate, and any failure from the image lookup is swallowed.
             this.Dispatcher.Invoke(new Action(() =>
             {
                 try
                 {
-                    SteamImg.Source = Helper.GetImageFromState(state, "image:steam");
-                    MobileImg.Source = Helper.GetImageFromState(state, "image:mobile");
+                    SteamImg.Source = Helper.GetImageFromState(state, "Press".Equals(SteamImg.Tag) ? "image:steam_pre" : "image:steam");
+                    MobileImg.Source = Helper.GetImageFromState(state, "Press".Equals(MobileImg.Tag) ? "image:mobile_pre" : "image:mobile");
                 }
                 catch { }
             }), DispatcherPriority.Background);

@@ -19,7 +19,7 @@ namespace Launcher.src.components.common
     /// <summary>
     /// CategoryLargeB.xaml에 대한 상호 작용 논리
     /// </summary>
-    public partial class CategoryLargeB : UserControl
+    public partial class CategoryLargeB : UserControl, INotifyPropertyChanged
     {
         private int icon;
         private int color;
@@ -115,8 +115,8 @@ namespace Launcher.src.components.common
             {
                 try
                 {
-                    SteamImg.Source = Helper.GetImageFromState(state, "image:steam");
-                    MobileImg.Source = Helper.GetImageFromState(state, "image:mobile");
+                    SteamImg.Source = Helper.GetImageFromState(state, "Press".Equals(SteamImg.Tag) ? "image:steam_pre" : "image:steam");
+                    MobileImg.Source = Helper.GetImageFromState(state, "Press".Equals(MobileImg.Tag) ? "image:mobile_pre" : "image:mobile");
                 }
                 catch { }
             }), DispatcherPriority.Background);

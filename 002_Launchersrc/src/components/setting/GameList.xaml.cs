@@ -47,8 +47,7 @@ namespace Launcher.src.components.setting
 
             List.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
             {
-                // Steambox entries are filtered out here, but Search_KeyUp filters from the
-                // unfiltered datas, so a search can list them again.
+                // Steambox entries are filtered out here, and Search_KeyUp leaves them out too.
                 List.ItemsSource = renderList.FindAll(item => item.IsSteambox == false);
                 // The sort is applied to the default view of the new ItemsSource, so it has to be
                 // set up again after every assignment; otherwise the new collection shows
@@ -169,7 +168,7 @@ namespace Launcher.src.components.setting
         {
             // Filtering starts from the full list each time, so deleting characters widens the
             // results again.
-            ImmutableList<GameItem> renderList = datas;
+            ImmutableList<GameItem> renderList = datas.FindAll(item => item.IsSteambox == false);
 
             var inputText = Search.Text;
             if (inputText != null && inputText != String.Empty)
@@ -224,7 +223,7 @@ namespace Launcher.src.components.setting
                     {
                         var selectedFile = new FileInfo(fileName);
                         var state = App.Store.GetState();
-                        var extension = Path.GetExtension(selectedFile.FullName);
+                        var extension = Path.GetExtension(selectedFile.FullName).ToLower();
                         string shortcutName;
 
                         // Executables are not copied; a shortcut named after the file is created
@@ -341,10 +340,9 @@ namespace Launcher.src.components.setting
                 return;
             try
             {
-                // Only entries whose Type is "custom" are reset. Any exception, for example a null
-                // Type or a locked file, is swallowed, so the reset can stop partway and leave the
-                // wait cursor showing.
-                var customGames = App.Store.GetState().Game.Data.FindAll((data => data.Type.Equals("custom")));
+                // Only entries whose Type is "custom" are reset. An exception, for example a locked
+                // file, stops the reset partway and is reported.
+                var customGames = App.Store.GetState().Game.Data.FindAll((data => "custom".Equals(data.Type)));
 
                 System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
                 foreach (var customGame in customGames)
@@ -365,7 +363,8 @@ namespace Launcher.src.components.setting
                 System.Windows.Forms.Cursor.Current = Cursors.Default;
             }catch
             {
-
+                System.Windows.Forms.Cursor.Current = Cursors.Default;
+                global::System.Windows.Forms.MessageBox.Show("사용자 설정 게임 초기화에 실패하였습니다.");
             }
         }
     }

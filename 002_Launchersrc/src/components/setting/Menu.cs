@@ -47,9 +47,8 @@ namespace Launcher.src.components.setting
     }
 
     /// <summary>
-    /// Only ever sets checkboxes to checked, never clears them, so a value removed from the
-    /// registry leaves the previous UI state. Any read or parse failure is swallowed part way
-    /// through.
+    /// Sets the fields and checkboxes to what the registry holds, so Reset drops the edits. Any read
+    /// or parse failure is swallowed part way through.
     /// </summary>
     private void LoadContent()
     {
@@ -60,6 +59,8 @@ namespace Launcher.src.components.setting
         object obj2 = registryKey.GetValue("popupImage");
         object obj3 = registryKey.GetValue("popupHref");
         object obj4 = registryKey.GetValue("popupAlways");
+        this.Banner.Text = "";
+        this.PopupImage.Text = "";
         if (obj1 != null)
           this.Banner.Text = obj1.ToString();
         if (obj2 != null)
@@ -71,8 +72,14 @@ namespace Launcher.src.components.setting
           this.HrefCheckBox.IsChecked = new bool?(true);
           this.Href.Text = obj3.ToString();
         }
+        else
+        {
+          this.HrefCheckBox.IsChecked = new bool?(false);
+          this.Href.Text = "";
+        }
         // popupAlways is stored from a bool, so its string is "True" or "False", which bool.Parse
         // accepts.
+        this.Always.IsChecked = new bool?(false);
         if (obj4 == null || !bool.Parse(obj4.ToString()))
           return;
         this.Always.IsChecked = new bool?(true);
@@ -135,6 +142,7 @@ namespace Launcher.src.components.setting
       }
       catch
       {
+        new MessageBox() { Title = "실패", Content = (object) "메뉴 팝업 설정을 저장하지 못했습니다." }.ShowDialog();
       }
     }
 

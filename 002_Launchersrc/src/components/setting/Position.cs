@@ -82,10 +82,12 @@ namespace Launcher.src.components.setting
         switch (str)
         {
           case "Left":
-            Registry.LocalMachine.CreateSubKey("SOFTWARE\\xslauncher").SetValue("left", (object) (int) this.LeftSlider.Value);
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey("SOFTWARE\\xslauncher"))
+              key.SetValue("left", (object) (int) this.LeftSlider.Value);
             break;
           case "Top":
-            Registry.LocalMachine.CreateSubKey("SOFTWARE\\xslauncher").SetValue("top", (object) (int) this.TopSlider.Value);
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey("SOFTWARE\\xslauncher"))
+              key.SetValue("top", (object) (int) this.TopSlider.Value);
             break;
         }
       }

@@ -43,6 +43,7 @@ namespace Launcher.src.components.setting {
             ButtonInit();
             AuthKeyText.Text = String.Format("현재 인증키 : {0}", App.AuthKey);
             this.collection.Clear();
+            layoutCollection.Clear();
             AuthKeyText.Focus();
 
             foreach (KeyValuePair<string, JToken> entryLayout in state.Common.Config["theme"]) {
@@ -211,7 +212,7 @@ namespace Launcher.src.components.setting {
                 string[] imageExtensions = new string[] { ".png", ".jpg", ".jpeg", ".bmp", ".gif" };
                 FileInfo logoPath = new FileInfo(dlg.FileName);
 
-                if (!imageExtensions.Any(extension => logoPath.Extension == extension)) {
+                if (!imageExtensions.Any(extension => logoPath.Extension.ToLower() == extension)) {
                     new viewers.MessageBox() {
                         Title = "설정에 실패하였습니다.",
                         Content = "올바른 파일 형식이 아닙니다. 지원하는 파일 형식은 .png, .jpg, .jpeg, .bmp, .gif 입니다."
@@ -535,7 +536,12 @@ namespace Launcher.src.components.setting {
                             }
                         }
                     }
-                } catch (Exception) { }
+                } catch (Exception) {
+                    new viewers.MessageBox() {
+                        Title = "설정에 실패하였습니다.",
+                        Content = "화면 비율을 변경하지 못했습니다."
+                    }.Show();
+                }
             }
         }
     }
