@@ -7,18 +7,18 @@ namespace Redux {
   public delegate void HandleState<T>(T state);
   public delegate Func<Dispatcher, Dispatcher> Middleware<T>(T state);
   public class Redux<T> {
-    private T initialState;
+    private T state;
     private HandleAction<T>[] reducers;
     private List<HandleState<T>> observers;
     private Dispatcher dispatcher;
 
     // Set the current state
     private void SetState(T state) {
-      this.initialState = state;
+      this.state = state;
       // Observers run in subscription order; one added during notification is also called in this
       // same pass.
       for (var i=0; i< this.observers.Count; i++) {
-          this.observers[i](this.initialState);
+          this.observers[i](this.state);
       }
     }
     // Apply the given middleware
@@ -27,7 +27,7 @@ namespace Redux {
       for (var i=0;i<middleware.Length;i++) {
           // Each middleware wraps the dispatcher built so far, so the last one given runs first.
           // It sees the state at construction time, not the live state.
-          dispatcher = middleware[i](initialState)(dispatcher);
+          dispatcher = middleware[i](state)(dispatcher);
       }
       return dispatcher;
     }
@@ -35,8 +35,8 @@ namespace Redux {
     public Redux(HandleAction<T> reducer, T initialState, params Middleware<T>[] middleware) {
       this.reducers = new HandleAction<T>[]{ reducer };
       this.observers = new List<HandleState<T>>(5);
-      this.initialState = initialState;
-      // Middleware is applied last because ApplyMiddleware reads initialState; moving this earlier
+      this.state = initialState;
+      // Middleware is applied last because ApplyMiddleware reads the state; moving this earlier
       // would pass middleware a default state.
       this.dispatcher = ApplyMiddleware(middleware);
     }
@@ -44,12 +44,12 @@ namespace Redux {
     public Redux(HandleAction<T>[] reducers, T initialState, params Middleware<T>[] middleware) {
       this.reducers = reducers;
       this.observers = new List<HandleState<T>>(5);
-      this.initialState= initialState;
+      this.state= initialState;
       this.dispatcher = ApplyMiddleware(middleware);
     }
     // Get current state
     public T GetState() {
-      return this.initialState;
+      return this.state;
     }
     // Subscribe to state changes
     public void Subscribe(HandleState<T> method) {
