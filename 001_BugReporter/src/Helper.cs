@@ -7,7 +7,7 @@ namespace BugReporter {
 	public class Helper {
 		const string DefaultKey = "YOUR_ENCRYPTION_KEY";
 		const int KeySize = 256;
-		const int IV = 16;
+		const int IVSize = 16;
 		public static string Encode(string data) {
 			using (AesCryptoServiceProvider aesCryptoProvider = new AesCryptoServiceProvider
 			{
@@ -31,9 +31,9 @@ namespace BugReporter {
 						encrypted = memory.ToArray();
 				}
 
-				byte[] results = new byte[encrypted.Length + Helper.IV];
-				Array.Copy(aesCryptoProvider.IV, 0, results, 0, Helper.IV);
-				Array.Copy(encrypted, 0, results, Helper.IV, encrypted.Length);
+				byte[] results = new byte[encrypted.Length + Helper.IVSize];
+				Array.Copy(aesCryptoProvider.IV, 0, results, 0, Helper.IVSize);
+				Array.Copy(encrypted, 0, results, Helper.IVSize, encrypted.Length);
 				return Convert.ToBase64String(results);
 			}
 		}

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Security.Cryptography;
 using System.Windows;
 using System.Windows.Input;
 using Microsoft.Win32;
@@ -21,13 +20,9 @@ namespace BugReporter {
 		}
 
 		void Send_Click(object sender, RoutedEventArgs e) {
-			Environment.OSVersion.ToString();
 			int buildNumber = 0;
 			try {
 				using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows NT\CurrentVersion")) {
-					string productName = key.GetValue("ProductName") as string;
-					if (productName == null)
-						Environment.OSVersion.ToString();
 					int lastBuildNumber;
 					buildNumber = int.TryParse(key.GetValue("CurrentBuildNumber") as string, out lastBuildNumber) ? lastBuildNumber : 0;
 				}
@@ -50,13 +45,13 @@ namespace BugReporter {
 
 				// The report, name and email included, goes in the body of the request, not in its address.
 				var request = new RestRequest("/bug/report", Method.POST);
-				request.AddParameter("name", Name.Text.ToString());
-				request.AddParameter("email", Email.Text.ToString());
-				request.AddParameter("action", Action.Text.ToString());
+				request.AddParameter("name", Name.Text);
+				request.AddParameter("email", Email.Text);
+				request.AddParameter("action", Action.Text);
 				request.AddParameter("stackTrace", "");
 
 				request.AddParameter("platform", platform);
-				var response = client.Execute(request);
+				client.Execute(request);
 			} catch(Exception ex) {
 				var errorlog = Path.Combine(Environment.CurrentDirectory, "error.log");
 				File.AppendAllText(errorlog, $"{ex.ToString()}\r\n");
@@ -66,7 +61,7 @@ namespace BugReporter {
 		}
 
 		private void Window_KeyUp(object sender, KeyEventArgs e) {
-			if (e.Key == System.Windows.Input.Key.Escape) {
+			if (e.Key == Key.Escape) {
 				Environment.Exit(0);
 			}
 		}
