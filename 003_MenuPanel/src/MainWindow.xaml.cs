@@ -32,10 +32,9 @@ namespace MenuPanel
             {
                 try
                 {
-                    var t = Registry.LocalMachine.OpenSubKey("SOFTWARE\\xslauncher");
+                    var key = Registry.LocalMachine.OpenSubKey("SOFTWARE\\xslauncher");
 
-                    int left = Convert.ToInt32(t.GetValue("left"));
-                    this.Left = left;
+                    this.Left = Convert.ToInt32(key.GetValue("left"));
                 }
                 catch { }
 
@@ -55,11 +54,11 @@ namespace MenuPanel
             // exist.
             if (!File.Exists(path))
             {
-                //1. 설정파일 없을 시, 기본 정보가 들어있는 설정파일 만들어주기.
-                JObject b = new JObject();
-                b.Add("menu", new JArray());
+                // 설정파일 없을 시, 기본 정보가 들어있는 설정파일 만들어주기.
+                JObject defaults = new JObject();
+                defaults.Add("menu", new JArray());
 
-                File.WriteAllText(path, b.ToString());
+                File.WriteAllText(path, defaults.ToString());
                 MessageBox.Show("설정 파일을 찾을 수 없습니다.");
                 Environment.Exit(0);
                 return;
@@ -82,18 +81,18 @@ namespace MenuPanel
                         var item = menuData[i] as JObject;
                         if (item != null)
                         {
-                            var d = new MenuListItem();
+                            var listItem = new MenuListItem();
 
-                            d.Index = int.Parse(item["index"].ToString());
-                            d.IndexColor = item["indexColor"].ToString();
-                            d.FontColor = item["fontColor"].ToString();
-                            d.enFontColor = item["enFontColor"].ToString();
-                            d.Thumbnail = GetImage(item["thumbnail"].ToString());
-                            d.Title = item["title"].ToString();
-                            d.Layout = int.Parse(item["layout"].ToString());
-                            d.Items = ParseItemData(d, item["items"] as JArray);
+                            listItem.Index = int.Parse(item["index"].ToString());
+                            listItem.IndexColor = item["indexColor"].ToString();
+                            listItem.FontColor = item["fontColor"].ToString();
+                            listItem.enFontColor = item["enFontColor"].ToString();
+                            listItem.Thumbnail = GetImage(item["thumbnail"].ToString());
+                            listItem.Title = item["title"].ToString();
+                            listItem.Layout = int.Parse(item["layout"].ToString());
+                            listItem.Items = ParseItemData(listItem, item["items"] as JArray);
 
-                            _list.Add(d);
+                            _list.Add(listItem);
                         }
                         else
                         {
@@ -106,7 +105,7 @@ namespace MenuPanel
                     throw new TypeAccessException();
                 }
             }
-            catch (Exception e)
+            catch
             {
                 MessageBox.Show("설정 파일이 손상되었습니다.");
                 Environment.Exit(0);
@@ -121,44 +120,44 @@ namespace MenuPanel
             // "items" array throws here and reaches the catch in ParseData.
             foreach (JObject item in items)
             {
-                var c = new MenuItem();
-                c.Type = item["type"].ToString();
+                var menuItem = new MenuItem();
+                menuItem.Type = item["type"].ToString();
                 // Dividers keep this default white color. Categories replace it with their own
                 // "color" value.
-                c.Color = "#FFF";
+                menuItem.Color = "#FFF";
 
-                if (c.Type == "divider")
+                if (menuItem.Type == "divider")
                 {
-                    list.Add(c);
+                    list.Add(menuItem);
                     continue;
                 }
 
-                else if (c.Type == "category") // 카테고리 지정시
+                else if (menuItem.Type == "category") // 카테고리 지정시
                 {
-                    c.Name = item["name"].ToString();
-                    c.Color = item["color"].ToString();
+                    menuItem.Name = item["name"].ToString();
+                    menuItem.Color = item["color"].ToString();
                 }
 
                 else
                 {
-                    c.Name = item["name"].ToString();
-                    c.enName = item["enName"].ToString();
+                    menuItem.Name = item["name"].ToString();
+                    menuItem.enName = item["enName"].ToString();
                     // Dividing by 1000 shows the price in thousands with one decimal place, so
                     // 4500 becomes "4.5". Prices must be whole integers, because int.Parse rejects
                     // "4500.0".
-                    c.Price = string.Format("{0:0.0}", int.Parse(item["price"].ToString()) / 1000f);
-                    c.IsRecommend = bool.Parse(item["isRecommend"].ToString());
-                    c.IsHot = bool.Parse(item["isHot"].ToString());
+                    menuItem.Price = string.Format("{0:0.0}", int.Parse(item["price"].ToString()) / 1000f);
+                    menuItem.IsRecommend = bool.Parse(item["isRecommend"].ToString());
+                    menuItem.IsHot = bool.Parse(item["isHot"].ToString());
 
                     // Items in a section with layout 1 never read "explain", so that key may be
                     // left out there. Other layouts require it.
                     if (origin.Layout != 1)
                     {
-                        c.Explain = item["explain"].ToString();
+                        menuItem.Explain = item["explain"].ToString();
                     }
                 }
 
-                list.Add(c);
+                list.Add(menuItem);
             }
 
             return list;
@@ -167,27 +166,23 @@ namespace MenuPanel
         private ImageSource GetImage(string path)
         {
             path = Helper.GetRelationPath(Environment.CurrentDirectory, path);
-            BitmapImage img = null;
 
             if (!File.Exists(path))
             {
-                return img;
+                return null;
             }
 
-            img = new BitmapImage();
-            if (img != null)
-            {
-                img.BeginInit();
-                // OnLoad reads the whole file during EndInit, so the image file is not kept open.
-                // Freezing the image lets it be shared across threads.
-                img.CacheOption = BitmapCacheOption.OnLoad;
-                img.UriSource = new Uri(path);
-                img.EndInit();
+            BitmapImage img = new BitmapImage();
+            img.BeginInit();
+            // OnLoad reads the whole file during EndInit, so the image file is not kept open.
+            // Freezing the image lets it be shared across threads.
+            img.CacheOption = BitmapCacheOption.OnLoad;
+            img.UriSource = new Uri(path);
+            img.EndInit();
 
-                if (img.CanFreeze)
-                {
-                    img.Freeze();
-                }
+            if (img.CanFreeze)
+            {
+                img.Freeze();
             }
             return img;
         }

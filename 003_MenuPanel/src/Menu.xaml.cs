@@ -57,10 +57,9 @@ namespace MenuPanel {
             // raises no change notification.
             set {
                 try {
-                    RegistryKey reg = Registry.LocalMachine;
                     // If this key is absent, OpenSubKey returns null and the next line throws. The
                     // catch below then ends the process, just as a missing "adminPw" value does.
-                    RegistryKey sub = reg.OpenSubKey("SOFTWARE\\xslauncher");
+                    RegistryKey sub = Registry.LocalMachine.OpenSubKey("SOFTWARE\\xslauncher");
                     string pw = (sub.GetValue("adminPw") as string);
                     sub.Close();
 
@@ -485,9 +484,9 @@ namespace MenuPanel {
         }
 
         private void TitleEditBtn_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) {
-            Grid empty = sender as Grid;
-            if (empty != null) {
-                MenuListItem target = (empty.DataContext as MenuListItem);
+            Grid grid = sender as Grid;
+            if (grid != null) {
+                MenuListItem target = (grid.DataContext as MenuListItem);
                 if (target != null) {
                     // An empty title gets a placeholder so the edit box does not start blank.
                     if (target.Title == null || target.Title == string.Empty) {
@@ -499,9 +498,9 @@ namespace MenuPanel {
         }
 
         private void BgPictureBtn_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) {
-            Grid empty = sender as Grid;
-            if (empty != null) {
-                MenuListItem target = (empty.DataContext as MenuListItem);
+            Grid grid = sender as Grid;
+            if (grid != null) {
+                MenuListItem target = (grid.DataContext as MenuListItem);
                 if (target != null) {
                     using (System.Windows.Forms.OpenFileDialog fd = new System.Windows.Forms.OpenFileDialog()) {
                         if (fd.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
@@ -520,9 +519,9 @@ namespace MenuPanel {
         }
 
         private void BgReset_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) {
-            Grid empty = sender as Grid;
-            if (empty != null) {
-                MenuListItem target = (empty.DataContext as MenuListItem);
+            Grid grid = sender as Grid;
+            if (grid != null) {
+                MenuListItem target = (grid.DataContext as MenuListItem);
                 if (target != null) {
                     target.Thumbnail = RandomPreset(target);
                 }
@@ -632,7 +631,6 @@ namespace MenuPanel {
         }
 
         private void SettingBtn_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) {
-            bool m = this.IsEdit;
             // The password prompt runs here. DataLoading rebuilds the panels in whatever mode
             // results, even after a refused password.
             this.IsEdit = !this.IsEdit;
@@ -640,9 +638,8 @@ namespace MenuPanel {
         }
 
         private void TitleEditBox_KeyUp(object sender, KeyEventArgs e) {
-            Key key = e.Key;
             // Enter ends the title edit; the binding has already stored the text.
-            if (key == Key.Enter) {
+            if (e.Key == Key.Enter) {
                 ((sender as TextBox).DataContext as MenuListItem).IsTitleEdit = false;
             }
         }
@@ -652,9 +649,9 @@ namespace MenuPanel {
         }
 
         private void ColorEdit_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) {
-            Grid empty = sender as Grid;
-            if (empty != null) {
-                MenuListItem target = (empty.DataContext as MenuListItem);
+            Grid grid = sender as Grid;
+            if (grid != null) {
+                MenuListItem target = (grid.DataContext as MenuListItem);
                 if (target != null) {
                     this.SelListItem = target;
                     this.IsColorModalOpen = true;
@@ -663,9 +660,9 @@ namespace MenuPanel {
         }
 
         private void RemoveBtn_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) {
-            Grid empty = sender as Grid;
-            if (empty != null) {
-                MenuListItem target = empty.DataContext as MenuListItem;
+            Grid grid = sender as Grid;
+            if (grid != null) {
+                MenuListItem target = grid.DataContext as MenuListItem;
                 if (target != null) {
                     // The slot is replaced by a fresh empty item at the same position, so later
                     // panels do not shift and the slot can be created again.
@@ -715,9 +712,9 @@ namespace MenuPanel {
         }
 
         private void LayoutChangeBtn_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) {
-            Grid gr = sender as Grid;
-            if (gr != null) {
-                var menu = gr.DataContext as MenuListItem;
+            Grid grid = sender as Grid;
+            if (grid != null) {
+                var menu = grid.DataContext as MenuListItem;
                 if (menu != null) {
                     // Turning IsCreateable back on makes the template show the layout chooser
                     // again in place of the panel content.
@@ -730,9 +727,9 @@ namespace MenuPanel {
         }
 
         private void BgBPictureBtn_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) {
-            Grid empty = sender as Grid;
-            if (empty != null) {
-                MenuListItem target = (empty.DataContext as MenuListItem);
+            Grid grid = sender as Grid;
+            if (grid != null) {
+                MenuListItem target = (grid.DataContext as MenuListItem);
                 if (target != null) {
                     var msg = Util.Helper.ShowMsg("배경 사진을 변경하시겠습니까? 변경을 원하지 않으시면, 아니오를 선택해주세요.", "알림", System.Windows.Forms.MessageBoxButtons.YesNo);
                     // "No" removes the back picture rather than keeping it. Only "Yes" leads to a
@@ -757,7 +754,7 @@ namespace MenuPanel {
                 }
             }
         }
-        private void Image_MouseLeftButtonUp_1(object sender, MouseButtonEventArgs e) {
+        private void Exit_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) {
             Environment.Exit(0);
         }
 

@@ -81,26 +81,20 @@ namespace MenuPanel.Util
                 return null;
 
             var bitmapImage = new BitmapImage();
-            if (bitmapImage != null)
-            {
-                bitmapImage.BeginInit();
-                // OnLoad reads the file immediately, so the file is not held open after loading.
-                bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
-                bitmapImage.UriSource = new System.Uri(path);
-                bitmapImage.EndInit();
-                if (bitmapImage.CanFreeze)
-                    bitmapImage.Freeze();
-            }
+            bitmapImage.BeginInit();
+            // OnLoad reads the file immediately, so the file is not held open after loading.
+            bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
+            bitmapImage.UriSource = new System.Uri(path);
+            bitmapImage.EndInit();
+            if (bitmapImage.CanFreeze)
+                bitmapImage.Freeze();
 
             return bitmapImage;
         }
 
         public static DialogResult ShowMsg(string message, string caption = "알림", MessageBoxButtons buttons = MessageBoxButtons.OK)
         {
-            using (var msgForm = new Form())
-            {
-                return MessageBox.Show(message, caption, buttons);
-            }
+            return MessageBox.Show(message, caption, buttons);
         }
     }
 }
