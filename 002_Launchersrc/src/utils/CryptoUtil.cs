@@ -11,14 +11,14 @@ namespace Launcher.src.utils
     /// </summary>
     static public class CryptoUtil
     {
+        // placeholder: XOR key
+        private static int[] xorVars = { 0x00 };
+
         /// <summary>
         /// XOR 변수값들을 이용한 텍스트 인코딩
         /// </summary>
         /// <param name="text"></param>
         /// <returns></returns>
-        
-        // placeholder: XOR key
-        private static int[] xorVars = { 0x00 };
         public static string Encode(string text)
         {
             StringBuilder buffer = new StringBuilder(text.Length);
@@ -28,7 +28,7 @@ namespace Launcher.src.utils
                 // Char i is XORed with key entry i mod key length, so the key repeats along the
                 // text. Applying the same step twice restores the input, which is why Decode and
                 // XSCrypt repeat this loop.
-                char c = (char)((int)chars[i] ^ xorVars[i % xorVars.Length]);
+                char c = (char)(chars[i] ^ xorVars[i % xorVars.Length]);
                 buffer.Append(c);
             }
             return buffer.ToString();
@@ -66,7 +66,7 @@ namespace Launcher.src.utils
 
             for (int i = 0; i < chars.Length; i++)
             {
-                char c = (char)((int)chars[i] ^ xorVars[i % xorVars.Length]);
+                char c = (char)(chars[i] ^ xorVars[i % xorVars.Length]);
                 buffer.Append(c);
             }
             return buffer.ToString();
@@ -78,7 +78,7 @@ namespace Launcher.src.utils
             char[] chars = text.ToCharArray();
             for (int i = 0; i < chars.Length; i++)
             {
-                char c = (char)((int)chars[i] ^ xorVars[i % xorVars.Length]);
+                char c = (char)(chars[i] ^ xorVars[i % xorVars.Length]);
                 buffer.Append(c);
             }
             return buffer.ToString();

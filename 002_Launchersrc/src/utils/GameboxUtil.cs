@@ -56,10 +56,10 @@ namespace Launcher.src.utils
             {
                 // Exceptions are swallowed and give null, as does a missing key. A missing
                 // InstallPath value makes ToString throw, which also ends in null.
-                using (RegistryKey _rKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Wow6432Node\\Valve\\Steam"))
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Wow6432Node\\Valve\\Steam"))
                 {
-                    if (_rKey != null)
-                        return _rKey.GetValue("InstallPath").ToString();
+                    if (key != null)
+                        return key.GetValue("InstallPath").ToString();
                 }
             }
             catch { }
@@ -77,21 +77,21 @@ namespace Launcher.src.utils
             if (App.IsGameboxExists)
             {
                 App.WriteLog(String.Format("{0} -> {1}", App.GameboxListServerIp, App.AccountServerIp));
-                var cli = new RestClient(string.Format("http://{0}:8283", App.GameboxListServerIp));
-                var req = new RestRequest("/ajax/installed_list", Method.GET);
-                req.Timeout = 5000;
-                var rtn = cli.Execute(req);
-                if (rtn.StatusCode == HttpStatusCode.OK)
+                var client = new RestClient(string.Format("http://{0}:8283", App.GameboxListServerIp));
+                var request = new RestRequest("/ajax/installed_list", Method.GET);
+                request.Timeout = 5000;
+                var response = client.Execute(request);
+                if (response.StatusCode == HttpStatusCode.OK)
                 {
-                    if (rtn.Content != null && rtn.Content != string.Empty)
+                    if (response.Content != null && response.Content != string.Empty)
                     {
                         try
                         {
-                            var obj = JsonConvert.DeserializeObject<JArray>(rtn.Content);
+                            var games = JsonConvert.DeserializeObject<JArray>(response.Content);
 
-                            if (obj.Count > 0)
+                            if (games.Count > 0)
                             {
-                                foreach(JObject game in obj)
+                                foreach(JObject game in games)
                                 {
                                     // 기어박스 목록.json에 있는 개임목록을 파싱
                                     var iGameName = game["gameName"].ToString();
@@ -112,9 +112,9 @@ namespace Launcher.src.utils
                                         // throws InvalidOperationException for zero or several
                                         // matches, and both cases append the converted entry
                                         // below.
-                                        var tmp = gameData["data"].Single(data => data["name"].ToString().Trim().ToLower().Equals(converted["name"].ToString().Trim().ToLower())) as JObject;
+                                        var existing = gameData["data"].Single(data => data["name"].ToString().Trim().ToLower().Equals(converted["name"].ToString().Trim().ToLower())) as JObject;
 
-                                        if (tmp != null)
+                                        if (existing != null)
                                         {
                                             // 중복 데이터가 있으면 내려 받은 json 파일 data 값들 바꾸기 (설치 폴더나, 이미지)
                                             foreach (KeyValuePair<String, JToken> entry in converted)
@@ -126,16 +126,16 @@ namespace Launcher.src.utils
                                                     try
                                                     {
                                                         // 기어박스 목록.json에 있는 카테고리는 덮어쓰지 않음
-                                                        if (JsonUtil.HasKeyWithoutContent(tmp, entry.Key) && !entry.Key.Equals("categories"))
+                                                        if (JsonUtil.HasKeyWithoutContent(existing, entry.Key) && !entry.Key.Equals("categories"))
                                                         {
-                                                            tmp[entry.Key] = entry.Value;
+                                                            existing[entry.Key] = entry.Value;
                                                         }
                                                         else
                                                         {
-                                                            // Add throws when tmp already holds the key. The
+                                                            // Add throws when existing already holds the key. The
                                                             // catch swallows it, so that field keeps its old
                                                             // value.
-                                                            tmp.Add(entry.Key, entry.Value);
+                                                            existing.Add(entry.Key, entry.Value);
                                                         }
                                                     }
                                                     catch

@@ -33,16 +33,16 @@ namespace Launcher.src.utils
             {
                 case ".url":
                     string content = File.ReadAllText(file.FullName, Encoding.Default);
-                    Regex ricon = new Regex("IconFile=.*");
+                    Regex iconRegex = new Regex("IconFile=.*");
 
-                    Regex r = new Regex("\\nURL=.*");
+                    Regex urlRegex = new Regex("\\nURL=.*");
                     // Takes the URL line that follows a newline and prefixes it with "|"; a file
                     // with no such line makes Split return one element and index 1 throws.
-                    target = $"|{Regex.Replace(r.Match(content).Value.Split('=')[1], @"(\r|\n)", "")}";
+                    target = $"|{Regex.Replace(urlRegex.Match(content).Value.Split('=')[1], @"(\r|\n)", "")}";
 
                     // The drive prefix "D:" is replaced with App.GameBoxRoot, so an icon stored as
                     // "D:\x.ico" resolves under that root.
-                    icon = Regex.Replace(Regex.Replace(ricon.Match(content).Value.Split('=')[1], "D:", App.GameBoxRoot), @"(\r|\n)", "");
+                    icon = Regex.Replace(Regex.Replace(iconRegex.Match(content).Value.Split('=')[1], "D:", App.GameBoxRoot), @"(\r|\n)", "");
                     break;
 
                 default:
@@ -96,8 +96,8 @@ namespace Launcher.src.utils
                     break;
                 case ".url":
                     string content = File.ReadAllText(file.FullName, Encoding.Default);
-                    Regex r = new Regex("IconFile=.*");
-                    content = r.Match(content).Value;
+                    Regex iconRegex = new Regex("IconFile=.*");
+                    content = iconRegex.Match(content).Value;
                     // For .url files the icon path is used as the target; a file without an
                     // IconFile line throws here.
                     target = content.Split('=')[1].TrimEnd('\r');

@@ -11,13 +11,13 @@ namespace Launcher.src.utils
     {
         protected override WebRequest GetWebRequest(System.Uri address)
         {
-            WebRequest wr = base.GetWebRequest(address);
+            WebRequest request = base.GetWebRequest(address);
             // Zero or negative leaves the request's own default timeout in place.
             if (Timeout > 0 )
             {
-                wr.Timeout = Timeout;
+                request.Timeout = Timeout;
             }
-            return wr;
+            return request;
         }
 
         /// <summary>
