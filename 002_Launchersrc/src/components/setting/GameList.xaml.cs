@@ -110,8 +110,8 @@ namespace Launcher.src.components.setting
                             }
 
                             var customs = App.Store.GetState().Common.Config["customGame"];
-                            JObject j = null;
-                            // JObject is a reference type, so changing j here edits the object
+                            JObject custom = null;
+                            // JObject is a reference type, so changing custom here edits the object
                             // inside the config; the save at the success branch writes these
                             // changes out.
                             foreach (var item in customs)
@@ -121,21 +121,21 @@ namespace Launcher.src.components.setting
                                 // the same entry instead of adding a duplicate.
                                 if (item.Key.ToString().Trim().ToLower() == data.Name.Trim().ToLower())
                                 {
-                                    j = (JObject)item.Value;
-                                    j["type"] = "path";
-                                    j["path"] = selectedPath;
+                                    custom = (JObject)item.Value;
+                                    custom["type"] = "path";
+                                    custom["path"] = selectedPath;
                                 }
                             }
 
-                            if (j == null)
+                            if (custom == null)
                             {
-                                j = new JObject();
-                                j.Add("type", "path");
-                                j.Add("path", selectedPath);
+                                custom = new JObject();
+                                custom.Add("type", "path");
+                                custom.Add("path", selectedPath);
                                 // The new entry is added to the shared config even when the folder
                                 // check below fails, but it is only written to CustomGameFile on
                                 // success.
-                                customs.Add(data.Name, j);
+                                customs.Add(data.Name, custom);
                             }
 
                             // Target may list several files separated by '|', and only the first
@@ -222,7 +222,6 @@ namespace Launcher.src.components.setting
                     foreach (var fileName in fileDialog.FileNames)
                     {
                         var selectedFile = new FileInfo(fileName);
-                        var state = App.Store.GetState();
                         var extension = Path.GetExtension(selectedFile.FullName).ToLower();
                         string shortcutName;
 
@@ -269,7 +268,7 @@ namespace Launcher.src.components.setting
                         }
                     }
                     System.Windows.Forms.Cursor.Current = Cursors.Default;
-                    global::System.Windows.Forms.MessageBox.Show("사용자 설정 게임 추가 이후 게임 리스트에 보이지 않는다면, 게임의 설정 변경에 들어가셔서 플랫폼, 장르 등을 설정해 보세요.");
+                    System.Windows.Forms.MessageBox.Show("사용자 설정 게임 추가 이후 게임 리스트에 보이지 않는다면, 게임의 설정 변경에 들어가셔서 플랫폼, 장르 등을 설정해 보세요.");
                 }
             }
         }
@@ -342,7 +341,7 @@ namespace Launcher.src.components.setting
             {
                 // Only entries whose Type is "custom" are reset. An exception, for example a locked
                 // file, stops the reset partway and is reported.
-                var customGames = App.Store.GetState().Game.Data.FindAll((data => "custom".Equals(data.Type)));
+                var customGames = App.Store.GetState().Game.Data.FindAll(data => "custom".Equals(data.Type));
 
                 System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
                 foreach (var customGame in customGames)
@@ -364,7 +363,7 @@ namespace Launcher.src.components.setting
             }catch
             {
                 System.Windows.Forms.Cursor.Current = Cursors.Default;
-                global::System.Windows.Forms.MessageBox.Show("사용자 설정 게임 초기화에 실패하였습니다.");
+                System.Windows.Forms.MessageBox.Show("사용자 설정 게임 초기화에 실패하였습니다.");
             }
         }
     }

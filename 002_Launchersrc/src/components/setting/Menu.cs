@@ -1,7 +1,5 @@
 using Launcher.src.viewers;
 using Microsoft.Win32;
-using Redux;
-using Redux.action;
 using System;
 using System.IO;
 using System.Windows;
@@ -23,8 +21,7 @@ namespace Launcher.src.components.setting
     /// </summary>
     private void RenderCustomContent()
     {
-      bool? isChecked = this.Custom.IsChecked;
-      if (!isChecked.Value)
+      if (!this.Custom.IsChecked.Value)
       {
         this.PopupContent.Visibility = Visibility.Collapsed;
       }
@@ -55,34 +52,34 @@ namespace Launcher.src.components.setting
       try
       {
         RegistryKey registryKey = Registry.LocalMachine.CreateSubKey("SOFTWARE\\xslauncher");
-        object obj1 = registryKey.GetValue("popupBanner");
-        object obj2 = registryKey.GetValue("popupImage");
-        object obj3 = registryKey.GetValue("popupHref");
-        object obj4 = registryKey.GetValue("popupAlways");
+        object banner = registryKey.GetValue("popupBanner");
+        object image = registryKey.GetValue("popupImage");
+        object href = registryKey.GetValue("popupHref");
+        object always = registryKey.GetValue("popupAlways");
         this.Banner.Text = "";
         this.PopupImage.Text = "";
-        if (obj1 != null)
-          this.Banner.Text = obj1.ToString();
-        if (obj2 != null)
-          this.PopupImage.Text = obj2.ToString();
+        if (banner != null)
+          this.Banner.Text = banner.ToString();
+        if (image != null)
+          this.PopupImage.Text = image.ToString();
         // An empty popupHref is how SaveContent records "no link", so it is treated the same as a
         // missing value.
-        if (obj3 != null && obj3.ToString() != string.Empty)
+        if (href != null && href.ToString() != string.Empty)
         {
-          this.HrefCheckBox.IsChecked = new bool?(true);
-          this.Href.Text = obj3.ToString();
+          this.HrefCheckBox.IsChecked = true;
+          this.Href.Text = href.ToString();
         }
         else
         {
-          this.HrefCheckBox.IsChecked = new bool?(false);
+          this.HrefCheckBox.IsChecked = false;
           this.Href.Text = "";
         }
         // popupAlways is stored from a bool, so its string is "True" or "False", which bool.Parse
         // accepts.
-        this.Always.IsChecked = new bool?(false);
-        if (obj4 == null || !bool.Parse(obj4.ToString()))
+        this.Always.IsChecked = false;
+        if (always == null || !bool.Parse(always.ToString()))
           return;
-        this.Always.IsChecked = new bool?(true);
+        this.Always.IsChecked = true;
       }
       catch
       {
@@ -99,50 +96,48 @@ namespace Launcher.src.components.setting
       {
         RegistryKey registryKey = Registry.LocalMachine.CreateSubKey("SOFTWARE\\xslauncher");
         MessageBox messageBox = new MessageBox();
-        bool? isChecked = this.None.IsChecked;
-        if (isChecked.Value)
-          registryKey.SetValue("popupType", (object) "None");
-        else if ((isChecked = this.MenuPopup.IsChecked).Value)
-          registryKey.SetValue("popupType", (object) "Menu");
-        else if ((isChecked = this.Random.IsChecked).Value)
-          registryKey.SetValue("popupType", (object) "Random");
-        else if ((isChecked = this.Custom.IsChecked).Value)
+        if (this.None.IsChecked.Value)
+          registryKey.SetValue("popupType", "None");
+        else if (this.MenuPopup.IsChecked.Value)
+          registryKey.SetValue("popupType", "Menu");
+        else if (this.Random.IsChecked.Value)
+          registryKey.SetValue("popupType", "Random");
+        else if (this.Custom.IsChecked.Value)
         {
-          string text1 = this.Banner.Text;
-          string text2 = this.PopupImage.Text;
-          if (text1 != string.Empty && text2 != string.Empty && File.Exists(text1) && File.Exists(text2))
+          string banner = this.Banner.Text;
+          string image = this.PopupImage.Text;
+          if (banner != string.Empty && image != string.Empty && File.Exists(banner) && File.Exists(image))
           {
-            registryKey.SetValue("popupType", (object) "Custom");
-            registryKey.SetValue("popupBanner", (object) text1);
-            registryKey.SetValue("popupImage", (object) text2);
-            isChecked = this.HrefCheckBox.IsChecked;
-            if (isChecked.Value)
-              registryKey.SetValue("popupHref", (object) this.Href.Text.ToString());
+            registryKey.SetValue("popupType", "Custom");
+            registryKey.SetValue("popupBanner", banner);
+            registryKey.SetValue("popupImage", image);
+            if (this.HrefCheckBox.IsChecked.Value)
+              registryKey.SetValue("popupHref", this.Href.Text);
             else
-              registryKey.SetValue("popupHref", (object) "");
+              registryKey.SetValue("popupHref", "");
           }
           else
           {
             messageBox.Title = "실패";
-            messageBox.Content = (object) "정상적인 경로를 입력해 주세요.";
+            messageBox.Content = "정상적인 경로를 입력해 주세요.";
             messageBox.ShowDialog();
             return;
           }
         }
         // Written for every popup type, but only reached after a successful Custom check.
-        registryKey.SetValue("popupAlways", (object) this.Always.IsChecked.Value);
+        registryKey.SetValue("popupAlways", this.Always.IsChecked.Value);
         // Dispatching None first makes the next dispatch a change even when the saved type equals
         // the current one.
-        App.Store.Dispatch((ReduxAction) redux.action.common.CommonAction.ChangePopupType("None"));
+        App.Store.Dispatch(redux.action.common.CommonAction.ChangePopupType("None"));
         // Reads the type back from the registry, so a failed Custom save never reaches the store.
-        App.Store.Dispatch((ReduxAction) redux.action.common.CommonAction.ChangePopupType(registryKey.GetValue("popupType").ToString()));
+        App.Store.Dispatch(redux.action.common.CommonAction.ChangePopupType(registryKey.GetValue("popupType").ToString()));
         messageBox.Title = "저장 완료";
-        messageBox.Content = (object) "메뉴 팝업 설정이 완료되었습니다.";
+        messageBox.Content = "메뉴 팝업 설정이 완료되었습니다.";
         messageBox.ShowDialog();
       }
       catch
       {
-        new MessageBox() { Title = "실패", Content = (object) "메뉴 팝업 설정을 저장하지 못했습니다." }.ShowDialog();
+        new MessageBox() { Title = "실패", Content = "메뉴 팝업 설정을 저장하지 못했습니다." }.ShowDialog();
       }
     }
 
@@ -151,22 +146,22 @@ namespace Launcher.src.components.setting
       try
       {
         RegistryKey registryKey = Registry.LocalMachine.CreateSubKey("SOFTWARE\\xslauncher");
-        object obj = registryKey?.GetValue("popupType");
-        if (obj != null && obj.ToString() != string.Empty)
+        object popupType = registryKey?.GetValue("popupType");
+        if (popupType != null && popupType.ToString() != string.Empty)
         {
-          switch (obj.ToString())
+          switch (popupType.ToString())
           {
             case "None":
-              this.None.IsChecked = new bool?(true);
+              this.None.IsChecked = true;
               break;
             case "Custom":
-              this.Custom.IsChecked = new bool?(true);
+              this.Custom.IsChecked = true;
               break;
             case "Menu":
-              this.MenuPopup.IsChecked = new bool?(true);
+              this.MenuPopup.IsChecked = true;
               break;
             case "Random":
-              this.Random.IsChecked = new bool?(true);
+              this.Random.IsChecked = true;
               break;
           }
         }
@@ -207,24 +202,23 @@ namespace Launcher.src.components.setting
 
     private void PopupImageChange_Click(object sender, RoutedEventArgs e)
     {
-      string str = this.ChoosePath();
-      if (!(str != string.Empty))
+      string path = this.ChoosePath();
+      if (path == string.Empty)
         return;
-      this.PopupImage.Text = str;
+      this.PopupImage.Text = path;
     }
 
     private void BannerChange_Click(object sender, RoutedEventArgs e)
     {
-      string str = this.ChoosePath();
-      if (!(str != string.Empty))
+      string path = this.ChoosePath();
+      if (path == string.Empty)
         return;
-      this.Banner.Text = str;
+      this.Banner.Text = path;
     }
 
     private void CheckBox_Checked(object sender, RoutedEventArgs e)
     {
-      bool? isChecked = this.HrefCheckBox.IsChecked;
-      if (isChecked.Value)
+      if (this.HrefCheckBox.IsChecked.Value)
       {
         this.HrefContent.Visibility = Visibility.Visible;
       }

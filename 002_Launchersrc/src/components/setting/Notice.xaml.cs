@@ -89,7 +89,7 @@ namespace Launcher.src.components.setting
 
         private void NoticeText_KeyUp(object sender, KeyEventArgs e)
         {
-            if (sender is TextBox btn)
+            if (sender is TextBox textBox)
             {
                 try
                 {
@@ -97,7 +97,7 @@ namespace Launcher.src.components.setting
                     // removal does not renumber Index.
                     // The TextBox binding is OneWay, so typed text reaches the item only through
                     // this handler.
-                    ((NoticeItem)btn.DataContext).Text = btn.Text;
+                    ((NoticeItem)textBox.DataContext).Text = textBox.Text;
                 } catch { }
             }
         }

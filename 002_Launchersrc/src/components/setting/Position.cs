@@ -1,6 +1,4 @@
 using Microsoft.Win32;
-using Redux;
-using Redux.action;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -39,10 +37,10 @@ namespace Launcher.src.components.setting
           break;
       }
       // A missing value converts from null to 0, placing the window at the edge.
-      int num1 = Convert.ToInt32(Registry.LocalMachine.OpenSubKey("SOFTWARE\\xslauncher").GetValue("top"));
-      int num2 = Convert.ToInt32(Registry.LocalMachine.OpenSubKey("SOFTWARE\\xslauncher").GetValue("left"));
-      this.TopSlider.Value = (double) num1;
-      this.LeftSlider.Value = (double) num2;
+      int top = Convert.ToInt32(Registry.LocalMachine.OpenSubKey("SOFTWARE\\xslauncher").GetValue("top"));
+      int left = Convert.ToInt32(Registry.LocalMachine.OpenSubKey("SOFTWARE\\xslauncher").GetValue("left"));
+      this.TopSlider.Value = top;
+      this.LeftSlider.Value = left;
       // Set last so that assigning the initial slider values does not write them back or dispatch.
       this.isLoaded = true;
     }
@@ -51,19 +49,19 @@ namespace Launcher.src.components.setting
     {
       Rect workArea = SystemParameters.WorkArea;
       string layout = App.Store.GetState().Common.Layout;
-      if (!(layout == "full"))
+      if (layout != "full")
       {
-        if (!(layout == "bottom"))
+        if (layout != "bottom")
           return;
         // Centres horizontally. For example, a 1920 px width gives 960 - 719 = 241.
-        this.LeftSlider.Value = (double) Convert.ToInt32(workArea.Width / 2.0 - 719.0);
+        this.LeftSlider.Value = Convert.ToInt32(workArea.Width / 2.0 - 719.0);
         // The bottom layout is pinned to the lowest allowed position.
         this.TopSlider.Value = this.TopSlider.Maximum;
       }
       else
       {
-        this.LeftSlider.Value = (double) Convert.ToInt32(workArea.Width / 2.0 - 700.0);
-        this.TopSlider.Value = (double) Convert.ToInt32(workArea.Height / 2.0 - 470.0);
+        this.LeftSlider.Value = Convert.ToInt32(workArea.Width / 2.0 - 700.0);
+        this.TopSlider.Value = Convert.ToInt32(workArea.Height / 2.0 - 470.0);
       }
     }
 
@@ -75,24 +73,22 @@ namespace Launcher.src.components.setting
       Slider slider = sender as Slider;
       if (slider == null)
         return;
-      object tag = slider.Tag;
-      string str;
-      if (tag != null && (str = tag as string) != null)
+      if (slider.Tag is string tag)
       {
-        switch (str)
+        switch (tag)
         {
           case "Left":
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey("SOFTWARE\\xslauncher"))
-              key.SetValue("left", (object) (int) this.LeftSlider.Value);
+              key.SetValue("left", (int) this.LeftSlider.Value);
             break;
           case "Top":
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey("SOFTWARE\\xslauncher"))
-              key.SetValue("top", (object) (int) this.TopSlider.Value);
+              key.SetValue("top", (int) this.TopSlider.Value);
             break;
         }
       }
       // Both coordinates are sent on every change, so the store always holds a matching pair.
-      App.Store.Dispatch((ReduxAction) redux.action.common.CommonAction.ChangePosition((int) this.TopSlider.Value, (int) this.LeftSlider.Value));
+      App.Store.Dispatch(redux.action.common.CommonAction.ChangePosition((int) this.TopSlider.Value, (int) this.LeftSlider.Value));
     }
   }
 }

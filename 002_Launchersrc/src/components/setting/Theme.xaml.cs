@@ -19,8 +19,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
-using AADisplay = System.Windows.Forms.Cursor;
-using AAMessageBox = System.Windows.Forms.MessageBox;
 
 namespace Launcher.src.components.setting {
     /// <summary>
@@ -82,7 +80,7 @@ namespace Launcher.src.components.setting {
             if (colorList != null) {
                 foreach (KeyValuePair<string, JToken> entryColor in colorList) {
                     var item = new ColorItem();
-                    item.Name = entryColor.Key.ToString();
+                    item.Name = entryColor.Key;
                     item.FileName = entryColor.Value.ToString();
                     colorCollection.Add(item);
                 }
@@ -93,17 +91,17 @@ namespace Launcher.src.components.setting {
 
         private void ThemeBox_SelectionChanged(object sender, SelectionChangedEventArgs e) {
             if (e.RemovedItems.Count > 0 && e.AddedItems.Count > 0) {
-                var position = Registry.LocalMachine.CreateSubKey("SOFTWARE\\xslauncher");
-                position.SetValue("theme", ThemeBox.SelectedValue);
-                position.SetValue("graphic", "기본");
+                var registryKey = Registry.LocalMachine.CreateSubKey("SOFTWARE\\xslauncher");
+                registryKey.SetValue("theme", ThemeBox.SelectedValue);
+                registryKey.SetValue("graphic", "기본");
 
                 State state = App.Store.GetState();
                 int graphic = 0, icon = 0, color = 0;
 
-                AADisplay.Current = System.Windows.Forms.Cursors.WaitCursor;
+                System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
                 App.Store.Dispatch(GameAction.FilterAllEvent("AllClear"));
                 App.Store.Dispatch(CommonAction.SetTheme(state.Common.Layout, ThemeBox.SelectedValue.ToString(), graphic, "기본", icon, color));
-                AADisplay.Current = System.Windows.Forms.Cursors.Default;
+                System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
 
                 state = App.Store.GetState();
                 JObject config = Helper.GetJSONFromState(state, "json:color");
@@ -119,14 +117,14 @@ namespace Launcher.src.components.setting {
             if (e.RemovedItems.Count > 0 && e.AddedItems.Count > 0) {
                 var item = e.AddedItems[0] as ColorItem;
                 if (item != null) {
-                    var position = Registry.LocalMachine.CreateSubKey("SOFTWARE\\xslauncher");
-                    position.SetValue("graphic", item.Name);
+                    var registryKey = Registry.LocalMachine.CreateSubKey("SOFTWARE\\xslauncher");
+                    registryKey.SetValue("graphic", item.Name);
 
                     State state = App.Store.GetState();
-                    AADisplay.Current = System.Windows.Forms.Cursors.WaitCursor;
+                    System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
                     App.Store.Dispatch(GameAction.FilterAllEvent("AllClear"));
                     App.Store.Dispatch(CommonAction.SetTheme(state.Common.Layout, state.Common.Theme, state.Common.Graphic, item.Name, state.Common.Icon, state.Common.Color));
-                    AADisplay.Current = System.Windows.Forms.Cursors.Default;
+                    System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
                 }
             }
         }
@@ -153,9 +151,9 @@ namespace Launcher.src.components.setting {
             App.LoadSteamResource();
 
             if (App.SteamIds == null || App.SteamIds.Count <= 0) {
-                if (App.AccountServerIp != null && App.AccountServerIp.ToString() != String.Empty) {
+                if (App.AccountServerIp != null && App.AccountServerIp != String.Empty) {
                     if (Helper.GetServerType($"http://{App.AccountServerIp}:8181") == Helper.ServerType.Gamebox) {
-                        if (isShowMsg) AAMessageBox.Show("게임 박스가 활성화 되었습니다.");
+                        if (isShowMsg) System.Windows.Forms.MessageBox.Show("게임 박스가 활성화 되었습니다.");
 
                         ServerText.Text = "현재 계정 서버 : '게임 박스' 이용 중";
                         return;
@@ -170,7 +168,7 @@ namespace Launcher.src.components.setting {
                 }
             }
 
-            if (isShowMsg) AAMessageBox.Show("계정 서버가 활성화되지 않았습니다. IP 또는 인증키를 확인해 주세요.");
+            if (isShowMsg) System.Windows.Forms.MessageBox.Show("계정 서버가 활성화되지 않았습니다. IP 또는 인증키를 확인해 주세요.");
             ServerText.Text = "현재 사용 중인 계정 서버가 없습니다. 카운터 서버 또는 게임 박스 서버의 IP 와 인증키를 등록해 주세요.";
         }
 
@@ -238,12 +236,12 @@ namespace Launcher.src.components.setting {
             if (e.RemovedItems.Count > 0 && e.AddedItems.Count > 0) {
                 var item = e.AddedItems[0] as LayoutItem;
 
-                var position = Registry.LocalMachine.CreateSubKey("SOFTWARE\\xslauncher");
-                position.SetValue("layout", item.Key);
-                position.SetValue("top", -1);
-                position.SetValue("left", -1);
-                position.SetValue("graphic", "기본");
-                position.SetValue("theme", "기본");
+                var registryKey = Registry.LocalMachine.CreateSubKey("SOFTWARE\\xslauncher");
+                registryKey.SetValue("layout", item.Key);
+                registryKey.SetValue("top", -1);
+                registryKey.SetValue("left", -1);
+                registryKey.SetValue("graphic", "기본");
+                registryKey.SetValue("theme", "기본");
 
                 File.Delete(Path.Combine(App.CustomPath, @"resources\color.xs"));
 
@@ -329,7 +327,7 @@ namespace Launcher.src.components.setting {
                                         Topmost = true
                                     }.ShowDialog();
                                 } else {
-                                    AAMessageBox.Show("카운터 서버와 연결할 수 없습니다. IP 또는 인증키를 확인해 주세요.");
+                                    System.Windows.Forms.MessageBox.Show("카운터 서버와 연결할 수 없습니다. IP 또는 인증키를 확인해 주세요.");
                                 }
                             }
                         }
@@ -348,7 +346,7 @@ namespace Launcher.src.components.setting {
                             App.LoadAuthKey();
                             AuthKeyText.Text = String.Format("현재 인증키 : {0}", App.AuthKey);
 
-                            if (AAMessageBox.Show(String.Format("{0} 인증 키가 수정되었습니다. 원활한 이용을 위해 캔디 런처를 재실행 하시겠습니까?", dialog.Input), "알림", System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes) {
+                            if (System.Windows.Forms.MessageBox.Show(String.Format("{0} 인증 키가 수정되었습니다. 원활한 이용을 위해 캔디 런처를 재실행 하시겠습니까?", dialog.Input), "알림", System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes) {
                                 System.Diagnostics.Process.Start(Application.ResourceAssembly.Location);
                                 Application.Current.Shutdown();
                             }
@@ -364,7 +362,7 @@ namespace Launcher.src.components.setting {
 
                         try {
                             string logo = Registry.LocalMachine.OpenSubKey("SOFTWARE\\xslauncher").GetValue("logo") as string ?? "";
-                            int? sacaling = Registry.LocalMachine.OpenSubKey("SOFTWARE\\xslauncher").GetValue("Scaling") as int?;
+                            int? scaling = Registry.LocalMachine.OpenSubKey("SOFTWARE\\xslauncher").GetValue("Scaling") as int?;
                             string popupAlways = Registry.LocalMachine.OpenSubKey("SOFTWARE\\xslauncher").GetValue("popupAlways") as string ?? "";
                             string popupBanner = Registry.LocalMachine.OpenSubKey("SOFTWARE\\xslauncher").GetValue("popupBanner") as string ?? "";
                             string popupImage = Registry.LocalMachine.OpenSubKey("SOFTWARE\\xslauncher").GetValue("popupImage") as string ?? "";
@@ -387,7 +385,7 @@ namespace Launcher.src.components.setting {
                             data.Add("popupBanner", popupBanner);
                             data.Add("popupImage", popupImage);
                             data.Add("popupHref", popupHref);
-                            data.Add("scaling", sacaling ?? 3);
+                            data.Add("scaling", scaling ?? 3);
 
                             RestClient client = new RestClient(App.BaseUrl);
                             var request = new RestRequest($"/config", Method.POST);
@@ -505,7 +503,7 @@ namespace Launcher.src.components.setting {
                             App.WriteLog($"런처 설정 불러오기: \r\n{ex.Message}\r\n{ex.StackTrace}", false);
                         }
 
-                        AAMessageBox.Show("설정을 불러오는 도중 오류가 발생하였습니다.");
+                        System.Windows.Forms.MessageBox.Show("설정을 불러오는 도중 오류가 발생하였습니다.");
                     }
                     break;
                 }

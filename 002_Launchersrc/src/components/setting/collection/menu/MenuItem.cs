@@ -20,8 +20,8 @@ namespace Launcher.src.components.setting.collection.menu
         /// </summary>
         private string _price = "0";
         private string _color = "#000";
-        private bool _isR;
-        private bool _isH;
+        private bool _isRecommend;
+        private bool _isHot;
         private ImageSource _img;
         /// <summary>
         /// Explain starts as an empty collection, so bindings have a list before anything is
@@ -71,7 +71,7 @@ namespace Launcher.src.components.setting.collection.menu
                 // before storing, so "1,500원" is stored as "1,500". Digits, commas and spaces
                 // remain. The A-z range also spans [ \ ] ^ _ and the backtick, so those are
                 // removed too. A null value makes Regex.Replace throw.
-                _price = Regex.Replace(value, @"[가-힣]+|[ㄱ-ㅎ]+|[A-z]+", ""); ;
+                _price = Regex.Replace(value, @"[가-힣]+|[ㄱ-ㅎ]+|[A-z]+", "");
                 if (PropertyChanged != null)
                     PropertyChanged(this, new PropertyChangedEventArgs("Price"));
             }
@@ -79,10 +79,10 @@ namespace Launcher.src.components.setting.collection.menu
 
         public bool IsRecommend
         {
-            get { return _isR; }
+            get { return _isRecommend; }
             set
             {
-                _isR = value;
+                _isRecommend = value;
                 if (PropertyChanged != null)
                     PropertyChanged(this, new PropertyChangedEventArgs("IsRecommend"));
             }
@@ -90,10 +90,10 @@ namespace Launcher.src.components.setting.collection.menu
 
         public bool IsHot
         {
-            get { return _isH; }
+            get { return _isHot; }
             set
             {
-                _isH = value;
+                _isHot = value;
                 if (PropertyChanged != null)
                     PropertyChanged(this, new PropertyChangedEventArgs("IsHot"));
             }
