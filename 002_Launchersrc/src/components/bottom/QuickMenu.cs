@@ -69,11 +69,11 @@ namespace Launcher.src.components.bottom
 
         private void Menu_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            System.Windows.Controls.Image item = sender as System.Windows.Controls.Image;
+            System.Windows.Controls.Image image = sender as System.Windows.Controls.Image;
 
-            if(item != null)
+            if(image != null)
             {
-                QuickMenuItem menu = item.DataContext as QuickMenuItem;
+                QuickMenuItem menu = image.DataContext as QuickMenuItem;
                 if(menu != null)
                 {
                     try

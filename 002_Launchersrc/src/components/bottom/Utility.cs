@@ -70,10 +70,10 @@ namespace Launcher.src.components.bottom
                 // Clearing is driven by a filter action left in state by other filters.
                 if(state.Game.FilterAction == "UtilityClear" || state.Game.FilterAction == "AllClear")
                 {
-                    _col.ToList().ForEach((UtilityItem platform) =>
+                    _col.ToList().ForEach((UtilityItem util) =>
                     {
-                        if (platform.IsSelected) {
-                            platform.IsSelected = false;
+                        if (util.IsSelected) {
+                            util.IsSelected = false;
                         }
                     });
                     // Resetting the action on the state object stops the clear from repeating on
@@ -87,8 +87,8 @@ namespace Launcher.src.components.bottom
         {
             // The casts assume the handler is attached only to the item template image bound to a
             // UtilityItem.
-            System.Windows.Controls.Image controller = (System.Windows.Controls.Image)sender;
-            UtilityItem item = (UtilityItem)controller.DataContext;
+            System.Windows.Controls.Image image = (System.Windows.Controls.Image)sender;
+            UtilityItem item = (UtilityItem)image.DataContext;
             State state = App.Store.GetState();
             if (!item.IsSelected)
             {

@@ -100,8 +100,7 @@ namespace Launcher.src.components.common
 
             App.Store.Subscribe((state) =>
             {
-                bool stateChanged = state.Common.Icon != icon || state.Common.Color != color || state.Common.GraphicColor != graphicColor;
-                if (stateChanged)
+                if (state.Common.Icon != icon || state.Common.Color != color || state.Common.GraphicColor != graphicColor)
                 {
                     this.RenderToList(state);
                 }
@@ -114,11 +113,11 @@ namespace Launcher.src.components.common
                     List<CategoryItem> categories = this.Categories.ItemsSource as List<CategoryItem>;
                     if (categories != null)
                     {
-                        categories.ForEach((CategoryItem platform) =>
+                        categories.ForEach((CategoryItem category) =>
                         {
-                            if (platform.IsSelected)
+                            if (category.IsSelected)
                             {
-                                platform.IsSelected = false;
+                                category.IsSelected = false;
                             }
                         });
                     }

@@ -129,17 +129,17 @@ namespace Launcher.src.components.common
             {
                 // The count is taken before clearing, so UtilityClear is dispatched only when
                 // nothing was selected on entry.
-                if(categories.FindAll(platform => platform.IsSelected).Count == 0)
+                if(categories.FindAll(category => category.IsSelected).Count == 0)
                 {
                     App.Store.Dispatch(GameAction.FilterAllEvent("UtilityClear"));
                 }
 
                 // Each clear goes through the setter and dispatches a Category event.
-                categories.ForEach((CategoryItem platform) =>
+                categories.ForEach((CategoryItem category) =>
                 {
-                    if (platform != target && platform.IsSelected)
+                    if (category != target && category.IsSelected)
                     {
-                        platform.IsSelected = false;
+                        category.IsSelected = false;
                     }
                 });
             }
@@ -156,8 +156,7 @@ namespace Launcher.src.components.common
             App.Store.Subscribe((state) =>
             {
                 // Color 초기화
-                bool stateChanged = state.Common.Icon != icon || state.Common.Color != color || state.Common.GraphicColor != graphicColor;
-                if (stateChanged)
+                if (state.Common.Icon != icon || state.Common.Color != color || state.Common.GraphicColor != graphicColor)
                 {
                     this.RenderToList(state);
                 }
@@ -172,11 +171,11 @@ namespace Launcher.src.components.common
                     List<CategoryItem> categories = this.Categories.ItemsSource as List<CategoryItem>;
                     if (categories != null)
                     {
-                        categories.ForEach((CategoryItem platform) =>
+                        categories.ForEach((CategoryItem category) =>
                         {
-                            if (platform.IsSelected)
+                            if (category.IsSelected)
                             {
-                                platform.IsSelected = false;
+                                category.IsSelected = false;
                             }
                         });
                     }

@@ -133,17 +133,17 @@ namespace Launcher.src.components.common
 
             if (categories != null)
             {
-                if (categories.FindAll(platform => platform.IsSelected == true).Count == 0)
+                if (categories.FindAll(category => category.IsSelected).Count == 0)
                 {
                     App.Store.Dispatch(GameAction.FilterAllEvent("UtilityClear"));
                 }
-                categories.ForEach(platform =>
+                categories.ForEach(category =>
                 {
-                    if (platform != target)
+                    if (category != target)
                     {
-                        if (platform.IsSelected == true)
+                        if (category.IsSelected)
                         {
-                            platform.IsSelected = false;
+                            category.IsSelected = false;
                         }
                     }
                 });
@@ -174,10 +174,10 @@ namespace Launcher.src.components.common
                     var categories = Categories.ItemsSource as List<CategoryItem>;
                     if (categories != null)
                     {
-                        categories.ForEach(platform =>
+                        categories.ForEach(category =>
                         {
-                            if (platform.IsSelected == true)
-                                platform.IsSelected = false;
+                            if (category.IsSelected)
+                                category.IsSelected = false;
                         });
                     }
                     EtcClear();

@@ -106,8 +106,8 @@ namespace Launcher.src.components.common
 
                 if(state.Game.FilterAction == "PlatformClear" && state.Game.FilterType == redux.state.game.FilterType.ALL)
                 {
-                    var arr = (Platforms.ItemsSource as List<PlatformItem>);
-                    arr.ForEach(platform => {
+                    var items = Platforms.ItemsSource as List<PlatformItem>;
+                    items.ForEach(platform => {
                         if (platform.IsSelected == true)
                             platform.IsSelected = false;
                     });
@@ -116,8 +116,8 @@ namespace Launcher.src.components.common
 
                 if (state.Game.FilterAction == "PlatformInit" && state.Game.FilterType == redux.state.game.FilterType.ALL)
                 {
-                    var arr = (Platforms.ItemsSource as List<PlatformItem>);
-                    arr.ForEach(platform => {
+                    var items = Platforms.ItemsSource as List<PlatformItem>;
+                    items.ForEach(platform => {
                         if (platform.IsSelected == true)
                             platform.IsSelected = false;
                     });
@@ -136,14 +136,14 @@ namespace Launcher.src.components.common
 
             PlatformItem item = (PlatformItem)panel.DataContext;
 
-            var target = Platforms.ItemsSource as List<PlatformItem>;
-            if (target != null && item.IsSelected == false)
+            var items = Platforms.ItemsSource as List<PlatformItem>;
+            if (items != null && item.IsSelected == false)
             {
-                if (target.FindAll(platform => platform.IsSelected == true).Count == 0)
+                if (items.FindAll(platform => platform.IsSelected == true).Count == 0)
                 {
                     App.Store.Dispatch(GameAction.FilterAllEvent("UtilityClear"));
                 }
-                target.ForEach(platform =>
+                items.ForEach(platform =>
                 {
                     if (platform != item)
                     {
