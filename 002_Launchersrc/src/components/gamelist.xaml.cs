@@ -51,8 +51,8 @@ namespace Launcher.src.components
         private void RenderIcon(State state)
         {
             config = state.Common.ThemeFile;
-            Color = ((object)state.Common.Config["color"]["gColor"]).ToString();
-            ScrollColor = ((object)state.Common.Config["color"]["scroll"]).ToString();
+            Color = state.Common.Config["color"]["gColor"].ToString();
+            ScrollColor = state.Common.Config["color"]["scroll"].ToString();
             OnPropertyChanged("ScrollColor");
             OnPropertyChanged("Color");
         }
@@ -153,26 +153,26 @@ namespace Launcher.src.components
                 ImmutableList<GameItem> outData = this.GameListControl.ItemsSource as ImmutableList<GameItem>;
                 if (filters.ContainsKey("Platform"))
                 {
-                    ImmutableList<string> pf = filters["Platform"];
-                    if (pf.Count > 0)
+                    ImmutableList<string> platforms = filters["Platform"];
+                    if (platforms.Count > 0)
                     {
-                        outData = FilterList(pf, "Platform", outData);
+                        outData = FilterList(platforms, "Platform", outData);
                     }
                 }
                 if (filters.ContainsKey("Category"))
                 {
-                    ImmutableList<string> cate = filters["Category"];
-                    if (cate.Count > 0)
+                    ImmutableList<string> categories = filters["Category"];
+                    if (categories.Count > 0)
                     {
-                        outData = FilterList(cate, "Category", outData);
+                        outData = FilterList(categories, "Category", outData);
                     }
                 }
                 if (filters.ContainsKey("Publisher"))
                 {
-                    ImmutableList<string> publish = filters["Publisher"];
-                    if (publish.Count > 0)
+                    ImmutableList<string> publishers = filters["Publisher"];
+                    if (publishers.Count > 0)
                     {
-                        outData = FilterList(publish, "Publisher", outData);
+                        outData = FilterList(publishers, "Publisher", outData);
                     }
                 }
                 if (filters.ContainsKey("Utility"))
@@ -274,8 +274,7 @@ namespace Launcher.src.components
             // hidden and has a State of 2 or more. A null Path is not treated as empty here.
             renderList = renderList.FindAll(delegate (GameItem item)
             {
-                string type = item.Type;
-                if (type == "url")
+                if (item.Type == "url")
                 {
                     return true;
                 }
@@ -293,7 +292,7 @@ namespace Launcher.src.components
                         }
                         else
                         {
-                            if (item.State >= 2)
+                            if (item.State >= (int)GameItem.GameState.READY)
                             {
                                 return true;
                             }
@@ -307,9 +306,9 @@ namespace Launcher.src.components
             });
             // string.CompareTo is culture-sensitive, so the order follows the current culture.
             // Sort returns a new list.
-            renderList = renderList.Sort(delegate (GameItem item, GameItem item2)
+            renderList = renderList.Sort(delegate (GameItem a, GameItem b)
             {
-                return item.Name.CompareTo(item2.Name);
+                return a.Name.CompareTo(b.Name);
             });
 
             GameListControl.Dispatcher.BeginInvoke(DispatcherPriority.Background, (Action)(
@@ -383,7 +382,7 @@ namespace Launcher.src.components
                 {
                     color = state.Common.Color;
                     RenderIcon(state);
-                    ScrollColor = ((object)state.Common.Config["color"]["scroll"]).ToString();
+                    ScrollColor = state.Common.Config["color"]["scroll"].ToString();
                     OnPropertyChanged("ScrollColor");
                     App.Store.Dispatch(GameAction.GameListLoad());
                     datas = null;
@@ -417,7 +416,7 @@ namespace Launcher.src.components
                     // branch below.
                     if (e.ClickCount >= 2)
                     {
-                        Launcher.src.utils.Helper.RunGame(game.Type, game.RunType, game.Path, game.Target, game.Name, game.Args, game.Platform, game.IsSteambox);
+                        Helper.RunGame(game.Type, game.RunType, game.Path, game.Target, game.Name, game.Args, game.Platform, game.IsSteambox);
                     }
                     else
                     {

@@ -8,6 +8,7 @@ using System.Windows.Media;
 using Redux;
 
 using Launcher.src.redux.state;
+using Launcher.src.redux.state.header;
 using Launcher.src.redux.action;
 using Launcher.src.redux.action.header;
 using Launcher.src.viewers;
@@ -34,10 +35,10 @@ namespace Launcher.src.components
 			// queued on this control's dispatcher. Each key must exist in Images, or the lookup
 			// throws inside the queued action.
 			this.Dispatcher.BeginInvoke(new Action(() => {
-				this.SettingBtn.Source		= this.images["Setting"];
-				this.MinimizeBtn.Source		= this.images["MINIMIZE"];
-				this.CloseBtn.Source		= this.images["CLOSE"];
-				this.RatioBtn.Source		= this.images["RATIO"];
+				this.SettingBtn.Source		= this.images[HeaderImage.SETTING];
+				this.MinimizeBtn.Source		= this.images[HeaderImage.MINIMIZE];
+				this.CloseBtn.Source		= this.images[HeaderImage.CLOSE];
+				this.RatioBtn.Source		= this.images[HeaderImage.RATIO];
 			}));
 		}
 

@@ -53,13 +53,13 @@ namespace Launcher.src.components
 			// The config must hold quickMenu.data as a JSON array. A missing key or another token
 			// type throws.
 			JArray data				= (JArray)this.config["quickMenu"]["data"];
-			List<MenuItem> menuItem	= new List<MenuItem>();
+			List<MenuItem> items	= new List<MenuItem>();
 
 			for (int i = 0; i < data.Count; i++)
 			{
 				// The image key is "image:" plus src cut at its first dot. For example, "home.png"
 				// gives "image:home".
-				menuItem.Add(new MenuItem
+				items.Add(new MenuItem
 				{
 					Src		= Helper.GetImageFromState(state, "image:" + data[i]["src"].ToString().Split('.')[0]),
 					Name	= (string)data[i]["name"],
@@ -68,7 +68,7 @@ namespace Launcher.src.components
 				});
 			}
 
-			this.MenuItemControl.ItemsSource = menuItem;
+			this.MenuItemControl.ItemsSource = items;
 		}
 		
 		private void UserControl_Loaded(object sender, RoutedEventArgs e)
@@ -95,17 +95,17 @@ namespace Launcher.src.components
 		{
 			if (sender is Image image)
 			{
-				if (image.DataContext is MenuItem m)
+				if (image.DataContext is MenuItem item)
 				{
 					try
 					{
-						switch (m.Type)
+						switch (item.Type)
 						{
 							case "link":
 							case "file":
 								// On .NET Framework, Process.Start(string) uses shell execution,
 								// so a URL or document opens in its associated program.
-								Process.Start(m.Target);
+								Process.Start(item.Target);
 								
 								break;
 							// The target is appended after /C unquoted, so cmd runs it as a
@@ -116,7 +116,7 @@ namespace Launcher.src.components
 									CreateNoWindow = true,
 									WindowStyle = ProcessWindowStyle.Hidden,
 									UseShellExecute = true,
-									Arguments = string.Format("/C {0}", m.Target),
+									Arguments = string.Format("/C {0}", item.Target),
 									FileName = "cmd.exe"
 								});
 

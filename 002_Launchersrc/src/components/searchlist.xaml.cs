@@ -32,7 +32,6 @@ namespace Launcher.src.components
 		public string BColor { get; set; }
 		public string FColor { get; set; }
 
-		private System.Timers.Timer parseTimer		= new System.Timers.Timer();
 		private SearchCollection collection;
 
 		public SearchList()
@@ -67,7 +66,7 @@ namespace Launcher.src.components
 
 		private void RenderToDummy(State state)
 		{
-			List<SearchItem> temp = new List<SearchItem>();
+			List<SearchItem> placeholders = new List<SearchItem>();
 
 			// Each of the five passes adds two placeholders, giving ten in the order img_01,
 			// img_06, img_02, img_07, and so on up to img_10.
@@ -81,7 +80,7 @@ namespace Launcher.src.components
 					image.Freeze();
                 }
 
-				temp.Add(new SearchItem
+				placeholders.Add(new SearchItem
 				{
 					Src		= image,
 					Text	= "",
@@ -94,7 +93,7 @@ namespace Launcher.src.components
 					image.Freeze();
                 }
 
-				temp.Add(new SearchItem
+				placeholders.Add(new SearchItem
 				{
 					Src		= image,
 					Text	= "",
@@ -102,7 +101,7 @@ namespace Launcher.src.components
 				});
 			}
 
-			this.collection.Copy(temp);
+			this.collection.Copy(placeholders);
 		}
 
 		private void UserControl_Loaded(object sender, RoutedEventArgs e)
@@ -143,11 +142,11 @@ namespace Launcher.src.components
 			if (sender is StackPanel stackPanel)
 			{
 				// Placeholder items have empty Text, so clicking one does nothing.
-				if (stackPanel.DataContext is SearchItem m && m.Text != null && m.Text != string.Empty)
+				if (stackPanel.DataContext is SearchItem item && item.Text != null && item.Text != string.Empty)
 				{
 					// The text is escaped so that spaces and symbols stay inside the query
 					// parameter.
-					Process.Start($"https://search.naver.com/search.naver?query={Uri.EscapeDataString(m.Text)}");
+					Process.Start($"https://search.naver.com/search.naver?query={Uri.EscapeDataString(item.Text)}");
 				}
 			}
 		}

@@ -16,6 +16,7 @@ using NAudio.CoreAudioApi.Interfaces;
 namespace Launcher.src.components
 {
 	using Launcher.src.redux.state;
+	using Launcher.src.redux.state.common;
 
 	public partial class Setting : UserControl, INotifyPropertyChanged
 	{
@@ -65,7 +66,7 @@ namespace Launcher.src.components
         {
 			try
 			{
-				this.audioDevice.AudioEndpointVolume.MasterVolumeLevelScalar = (float)volume / 100f;
+				this.audioDevice.AudioEndpointVolume.MasterVolumeLevelScalar = volume / 100f;
 			}
 			catch
             {
@@ -140,11 +141,11 @@ namespace Launcher.src.components
 					this.SetSoundVolume((int)Math.Round(this.VolumeSlider.Value));
 				}
 
-				if (state.Common.WindowEvent != null && state.Common.WindowEvent != "")
+				if (state.Common.WindowEvent != null && state.Common.WindowEvent != WindowEvent.NONE)
 				{
 					switch (state.Common.WindowEvent)
 					{
-						case "ACTIVATE":
+						case WindowEvent.ACTIVATE:
 
 							// Re-reads the volume on window activation, since it may have changed
 							// outside the launcher. Invoke is used because the subscription can
@@ -152,17 +153,17 @@ namespace Launcher.src.components
 							this.Dispatcher.Invoke(() => this.VolumeSlider.Value = this.GetSoundVolume());
 							// The event is cleared on the state object itself, so later
 							// notifications carrying the same state skip this re-read.
-							state.Common.WindowEvent = "";
+							state.Common.WindowEvent = WindowEvent.NONE;
 
 							break;
 					}
 				}
 			});
 
-			this.SettionControl.DataContext = this;
+			this.SettingControl.DataContext = this;
 
 			// This reads -1 when no audio device was found.
-			this.VolumeSlider.Value = (double)this.GetSoundVolume();
+			this.VolumeSlider.Value = this.GetSoundVolume();
 		}
 
 		private void Slider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)

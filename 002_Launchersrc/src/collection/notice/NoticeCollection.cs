@@ -17,10 +17,9 @@ namespace Launcher.src.collection.notice
             Items.Clear();
             for (int i = 0; i < data.Count; i++)
             {
-                var item = data[i];
                 // Index is the position in the array; Text is the element's text, so a string
                 // gives its value without quotes.
-                Items.Add(new NoticeItem { Index = i, Text = item.ToString() });
+                Items.Add(new NoticeItem { Index = i, Text = data[i].ToString() });
             }
             OnChanged(NotifyCollectionChangedAction.Reset);
         }

@@ -44,14 +44,13 @@ namespace Launcher.src.collection.search
                 string path = System.IO.Path.Combine(App.CustomPath,"resources\\search.json");
                 if (!File.Exists(path))
                 {
-                    JObject obj = new JObject();
-                    obj.Add("data", new JArray());
-                    File.WriteAllText(path,obj.ToString());
+                    JObject empty = new JObject();
+                    empty.Add("data", new JArray());
+                    File.WriteAllText(path,empty.ToString());
                 }
-                IRestResponse response = null;
                 RestClient client = new RestClient(App.BaseUrl);
                 RestRequest request = new RestRequest(string.Format("/collection?type=naver&limit=10&authKey={0}", App.AuthKey), Method.GET);
-                response = client.Execute(request);
+                IRestResponse response = client.Execute(request);
                 // The fallback server is tried when the first reply failed or has no body, so an
                 // error body never reaches the cache.
                 if (!response.IsSuccessful || response.Content == null || response.Content == string.Empty)
@@ -67,8 +66,8 @@ namespace Launcher.src.collection.search
                 }
                 // Whatever content was chosen is written back, so a successful fetch refreshes the
                 // cache for the next run.
-                File.WriteAllText(path,response.Content.ToString());
-                JArray newsArr = (JArray)JsonConvert.DeserializeObject<JObject>(response.Content)["data"];
+                File.WriteAllText(path,response.Content);
+                JArray terms = (JArray)JsonConvert.DeserializeObject<JObject>(response.Content)["data"];
                 // Items are touched only on the dispatcher thread, because WPF bindings observe
                 // this collection.
                 dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
@@ -86,13 +85,13 @@ namespace Launcher.src.collection.search
                             this.Items.Add(new SearchItem
                             {
                                 Src = Helper.GetImageFromState(state, $"image:img_{(i + 1):D2}"),
-                                Text = newsArr[i]["text"].ToString(),
+                                Text = terms[i]["text"].ToString(),
                                 Color = fontColor
                             });
                             this.Items.Add(new SearchItem
                             {
                                 Src = Helper.GetImageFromState(state, $"image:img_{(i + 6):D2}"),
-                                Text = newsArr[i + 5]["text"].ToString(),
+                                Text = terms[i + 5]["text"].ToString(),
                                 Color = fontColor
                             });
                         }

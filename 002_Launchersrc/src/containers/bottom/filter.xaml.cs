@@ -63,8 +63,8 @@ namespace Launcher.src.containers.bottom
             set { 
                 this._type = value;
                 State state = App.Store.GetState();
-                CategoryBtn1.Source = (System.Windows.Media.ImageSource)Launcher.src.utils.Helper.GetImageFromState(state, "image:catagories_btn");
-                CategoryBtn2.Source = (System.Windows.Media.ImageSource)Launcher.src.utils.Helper.GetImageFromState(state, "image:catagories_btn2");
+                CategoryBtn1.Source = Helper.GetImageFromState(state, "image:catagories_btn");
+                CategoryBtn2.Source = Helper.GetImageFromState(state, "image:catagories_btn2");
                 switch (value) 
                 {
                     case FilterType.ALL:
@@ -82,7 +82,7 @@ namespace Launcher.src.containers.bottom
                     case FilterType.CATEGORY:
                         try
                         {
-                            CategoryBackImg.Source = (System.Windows.Media.ImageSource)Helper.GetImageFromState(state, "image:catagories");
+                            CategoryBackImg.Source = Helper.GetImageFromState(state, "image:catagories");
                             CategoryBtn1.Visibility = Visibility.Visible;
                             CategoryBtn2.Visibility = Visibility.Collapsed;
                         }catch { }
@@ -101,16 +101,16 @@ namespace Launcher.src.containers.bottom
         {
             // CategoryClear is sent before either switch, and the matching init action follows the
             // type change.
-            App.Store.Dispatch(Launcher.src.redux.action.game.GameAction.FilterAllEvent("CategoryClear"));
+            App.Store.Dispatch(GameAction.FilterAllEvent(GameFilter.CategoryClear));
             if (this._type == FilterType.ALL)
             {
-                App.Store.Dispatch(Launcher.src.redux.action.game.GameAction.ChangeFilterType(FilterType.CATEGORY));
-                App.Store.Dispatch(Launcher.src.redux.action.game.GameAction.FilterAllEvent("CategoryInit"));
+                App.Store.Dispatch(GameAction.ChangeFilterType(FilterType.CATEGORY));
+                App.Store.Dispatch(GameAction.FilterAllEvent(GameFilter.CategoryInit));
             }
             else if (this._type == FilterType.CATEGORY)
             {
-                App.Store.Dispatch(Launcher.src.redux.action.game.GameAction.ChangeFilterType(FilterType.ALL));
-                App.Store.Dispatch(Launcher.src.redux.action.game.GameAction.FilterAllEvent("PlatformInit"));
+                App.Store.Dispatch(GameAction.ChangeFilterType(FilterType.ALL));
+                App.Store.Dispatch(GameAction.FilterAllEvent(GameFilter.PlatformInit));
             }
         }
     }
