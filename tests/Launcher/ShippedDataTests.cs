@@ -30,11 +30,11 @@ namespace Tests.Launcher
         private static string Resources()
         {
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "002_Launchersrc", "resources")))
+            while (!Directory.Exists(Path.Combine(dir.FullName, "Launcher", "resources")))
             {
                 dir = dir.Parent;
             }
-            return Path.Combine(dir.FullName, "002_Launchersrc", "resources");
+            return Path.Combine(dir.FullName, "Launcher", "resources");
         }
 
         private static JObject Config()
